@@ -55,7 +55,7 @@ public class CodeInfo : MonoBehaviour
             OpenID = "TEST_OPEN_ID";
         }
 
-        WWW w = new WWW("https://cli.im/api/qrcode/code?text=https://download.example/app.html?" + OpenID);
+        WWW w = new WWW((System.Environment.GetEnvironmentVariable("QRCODE_SERVER_URL") ?? "https://cli.im/api/qrcode/code") + "?text=https://download.example/app.html?" + OpenID);
         yield return w;//等待读入（读入完毕前一直等待，读入完毕后往下执行）
 
         print(w.text);//这里返回的是网页的html等代码信息。

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CapyGame;
-using CapyGame.Core.Storage;
 using Newtonsoft.Json;
 using Random = UnityEngine.Random;
 

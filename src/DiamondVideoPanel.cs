@@ -1,4 +1,3 @@
-using HedgehogTeam.EasyTouch;
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;

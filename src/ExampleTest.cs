@@ -39,7 +39,7 @@ public class ExampleTest : MonoBehaviour
             var result = MessageTemplate.MessageDecrypt<MessageTemplate>(r.ReadAsString());
             DebugTools.Debug_ResLoad("", "读取到的对象数据 : " + result.data);
         }, null);
-        httpClient.Get("http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1", a => DebugTools.Debug_Print("", "读取时间戳 : " + a.ReadAsString()));
+        httpClient.Get(Environment.GetEnvironmentVariable("TIME_SERVER_URL") ?? "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1", a => DebugTools.Debug_Print("", "读取时间戳 : " + a.ReadAsString()));
     }
 }
 //测试固定格式
@@ -57,7 +57,7 @@ public class testPost : IObjectToJson
 }
 public class URL_Table
 {
-    public const string ts = "http://203.0.113.10:20000/game/servicetime";
+    public static string ts => Environment.GetEnvironmentVariable("SERVICE_TIME_URL") ?? "http://203.0.113.10:20000/game/servicetime";
 }
 //测试自定义协程
 public class TestCrotine : CustomYieldInstruction

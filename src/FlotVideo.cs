@@ -2,8 +2,6 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using GloabelCfg;
-using HedgehogTeam.EasyTouch;
 
 public class FlotVideo : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using GloabelCfg;
 
 /// <summary>
 /// Floating red-packet button. Clicks, and idle cycles before the first click, add to a persisted

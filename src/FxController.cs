@@ -1,4 +1,3 @@
-using HedgehogTeam.EasyTouch;
 using Spine;
 using Spine.Unity;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using GloabelCfg;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -9,7 +9,7 @@ public class HTTPStr
     /// Every URL below is this base plus a formatted path; for example GetMoneyURL("abc") gives the
     /// base followed by "red/take/uid/abc/".
     /// </summary>
-    private const string baseCnt = "http://203.0.113.10:8303/";//测试专用服务器
+    private static string baseCnt => Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:8303/";//测试专用服务器
     //...................................微信登录服务器接口...........................
     //微信code码登录Url
     private const string WeChatFirstLogin = "Role/codeLogin/pf/weixin/code/{0}/";

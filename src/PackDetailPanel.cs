@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Ilumisoft.RadialProgressBar;
 using UnityEngine;
 using UnityEngine.UI;
 

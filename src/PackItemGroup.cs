@@ -1,4 +1,3 @@
-using Ilumisoft.RadialProgressBar;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Ilumisoft.RadialProgressBar;
 using UnityEngine;
 using UnityEngine.UI;
 using static PackDetailPanel;

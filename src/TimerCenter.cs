@@ -103,7 +103,7 @@ public class TimerCenter : MonoSingleton<TimerCenter>
 
     private IEnumerator GetTime(Action<string> resEndEvent)
     {
-        string url = "http://api.m.taobao.com/rest/api3.do?api=mtop.common.getTimestamp";   
+        string url = Environment.GetEnvironmentVariable("TIME_SERVER_URL") ?? "http://api.m.taobao.com/rest/api3.do?api=mtop.common.getTimestamp";   
         WWW www = new WWW(url);
         yield return www;
         // Time is set to the digits after the last ':' in the response. It is read as Unix

@@ -13,6 +13,14 @@ public class UIBaseChild : MonoBehaviour
     public Dictionary<string, UnityEngine.Object> itemsDic = new Dictionary<string, UnityEngine.Object>();    //用字典存储所有子物体的组件
     private bool isInit;
     /// <summary>
+    /// Name prefix of the children bound here: "_m" for items, "m" for panels (UIBase).
+    /// </summary>
+    protected virtual string Prefix { get { return "_m"; } }
+    /// <summary>
+    /// Key a bound button is stored under; items keep the whole object name.
+    /// </summary>
+    protected virtual string ButtonKey(string objName) { return objName; }
+    /// <summary>
     /// Subclasses that declare their own Awake must call this one first, or _Get finds an empty
     /// dictionary and logs an error.
     /// </summary>
@@ -34,26 +42,26 @@ public class UIBaseChild : MonoBehaviour
         {
             objName = item.gameObject.name;
             // A "." name binds the click handler without storing the button; only "_mBtn" names
-            // are stored.
-            if (objName.StartsWith("_mBtn")|| objName.StartsWith("."))
+            // ("mBtn" in panels) are stored.
+            if (objName.StartsWith(Prefix + "Btn")|| objName.StartsWith("."))
             {
                 if (item.GetComponent<Button>() != null)
                 {
                     BindButton(item.GetComponent<Button>());
-                    if (objName.StartsWith("_mBtn"))
+                    if (objName.StartsWith(Prefix + "Btn"))
                     {
                         // Dictionary.Add throws on a duplicate key, so two children with the same
                         // prefixed name stop InitUI partway through.
-                        itemsDic.Add(objName, item.GetComponent<Button>());
+                        itemsDic.Add(ButtonKey(objName), item.GetComponent<Button>());
                     }
                 }
                     
             }
-            else if (objName.StartsWith("_mGO"))
+            else if (objName.StartsWith(Prefix + "GO"))
             {
                 itemsDic.Add(objName, item.gameObject);
             }
-            else if (objName.StartsWith("_mText"))
+            else if (objName.StartsWith(Prefix + "Text"))
             {
                 if (item.GetComponent<Text>() != null)
                 {
@@ -61,7 +69,7 @@ public class UIBaseChild : MonoBehaviour
                 }
                     
             }
-            else if (objName.StartsWith("_mImg"))
+            else if (objName.StartsWith(Prefix + "Img"))
             {
                 if (item.GetComponent<Image>() != null)
                 {
@@ -69,7 +77,7 @@ public class UIBaseChild : MonoBehaviour
                 }
                     
             }
-            else if (objName.StartsWith("_mToggle"))
+            else if (objName.StartsWith(Prefix + "Toggle"))
             {
                 if (item.GetComponent<Toggle>() != null)
                 {
@@ -77,7 +85,7 @@ public class UIBaseChild : MonoBehaviour
                 }
                     
             }
-            else if (objName.StartsWith("_mSlider"))
+            else if (objName.StartsWith(Prefix + "Slider"))
             {
                 if (item.GetComponent<Slider>() != null)
                 {
@@ -85,7 +93,7 @@ public class UIBaseChild : MonoBehaviour
                 }
                     
             }
-            else if (objName.StartsWith("_mScrollRect"))
+            else if (objName.StartsWith(Prefix + "ScrollRect"))
             {
                 if (item.GetComponent<ScrollRect>() != null)
                 {
@@ -122,7 +130,7 @@ public class UIBaseChild : MonoBehaviour
         //按钮名称格式：功能:方法名
         string methodName = button.name.Split(':')[1];
         //先查找公有方法，如果获取不到，再查找非公有的实例方法
-        Type type = Type.GetType(name: GetType().Name);
+        Type type = Type.GetType(GetType().Name);
         MethodInfo method = type.GetMethod(methodName);
         if (method == null)
         {

@@ -1,19 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-public class GainMoney_UnLockCondition : MonoBehaviour
-{
-    public Text tx_Des;
-    public Text tx_Tip;
-    public Image btn_Tip;//绿底色
-    public void SetInfo(string des, int lockCondition,bool canPressed,string btnDes)
-    {
-        tx_Des.text = des;
-        btn_Tip.gameObject.SetActive(canPressed);
-        tx_Tip.gameObject.SetActive(!canPressed);
-        tx_Tip.text = btnDes;
-    }
-}
 public class UIGainPanel : UIBase
 {
     private readonly string mBtnNewPlayer = "mBtnNewPlayer";

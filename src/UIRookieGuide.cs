@@ -9,6 +9,7 @@ public class UIRookieGuide : MonoBehaviour
 
     private void Awake()
     {
+        EventManager.OnTriggerGuide.AddEventHandler(OnTriggerGuideHandler);
     }
 
     void Start()
@@ -20,7 +21,18 @@ public class UIRookieGuide : MonoBehaviour
 
     void OnTriggerGuideHandler(GuideType type)
     {
-
+        // Keeps the step for RecordGuideSteps and shows it; the guide hides after each step.
+        _type = type;
+        gameObject.SetActive(true);
+        switch (type)
+        {
+            case GuideType.FirstLogin:
+                OnFirstAskHandler();
+                break;
+            case GuideType.GainMoney:
+                OnSlotHandler();
+                break;
+        }
     }
     /// <summary>
     /// 首界面按钮事件：显示加速按钮并开始计时 
@@ -37,8 +49,7 @@ public class UIRookieGuide : MonoBehaviour
     }
     public void RecordGuideSteps()
     {
-        // _type is never assigned in this class, so it keeps its default value unless set
-        // elsewhere.
+        // _type is the step last triggered through OnTriggerGuide.
         switch (_type)
         {
             case GuideType.FirstLogin:
