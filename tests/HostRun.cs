@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+/// <summary>
+/// Plays the game as a person does: runs the host (its own scene, stand-in servers on loopback) with typed
+/// commands, in a fresh data folder that later runs of the same player share.
+/// </summary>
+public sealed class HostRun : IDisposable
+{
+    public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
+
+    /// <summary>
+    /// One start of the game: the commands, then the end of input; what it printed.
+    /// </summary>
+    public string Run(params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            WorkingDirectory = AppContext.BaseDirectory,
+        };
+        start.Environment["GAME_DATA_DIR"] = DataDir;
+        foreach (var setting in Settings)
+            start.Environment[setting.Key] = setting.Value;
+        using (var host = Process.Start(start))
+        {
+            var error = host.StandardError.ReadToEndAsync();
+            var output = host.StandardOutput.ReadToEndAsync();
+            foreach (string command in commands)
+                host.StandardInput.WriteLine(command);
+            host.StandardInput.Close();
+            if (!host.WaitForExit(120000))
+            {
+                host.Kill(true);
+                throw new TimeoutException("the host did not quit");
+            }
+            return output.Result + error.Result;
+        }
+    }
+
+    /// <summary>
+    /// The lines of one `screen` command in the output: the last one, or the one n-th from the end.
+    /// </summary>
+    public static string[] Screen(string output, int fromEnd = 1)
+    {
+        string[] shots = output.Split("> screen\n");
+        return shots[shots.Length - fromEnd].Split('\n').TakeWhile(l => !l.StartsWith("> ")).ToArray();
+    }
+
+    /// <summary>
+    /// The text a screen shows at the object whose path ends with path, or null where it isn't shown.
+    /// </summary>
+    public static string Text(string[] screen, string path)
+    {
+        string line = screen.FirstOrDefault(l => l.Split(' ')[0].EndsWith(path));
+        if (line == null || !line.Contains('"'))
+            return null;
+        int from = line.IndexOf('"') + 1;
+        return line.Substring(from, line.IndexOf('"', from) - from);
+    }
+
+    /// <summary>
+    /// A saved PlayerPrefs value, as the game saved it.
+    /// </summary>
+    public JToken Pref(string key)
+    {
+        return JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "PlayerPrefs.json")))[key];
+    }
+
+    /// <summary>
+    /// The game server's saved record of the user uid.
+    /// </summary>
+    public JObject ServerUser(string uid)
+    {
+        return (JObject)JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "server_users.json")))["users"][uid];
+    }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(DataDir))
+            Directory.Delete(DataDir, true);
+    }
+}
