@@ -164,7 +164,7 @@ public class Commands
             && (c is Selectable s ? s.IsInteractable() : c is IPointerDownHandler || c is IPointerClickHandler));
     }
 
-    // What a person sees of each visible object: its texts, controls, fills, pictures, web page and what it plays
+    // What a person sees of each visible object: its texts, controls, pictures and fills, reels, web page and what it plays
     static void Show(TextWriter output)
     {
         foreach (var (go, path) in Visible())
@@ -172,6 +172,9 @@ public class Commands
             var parts = new List<string>();
             foreach (Component c in go.GetComponents<Component>())
             {
+                // A disabled or transparent graphic shows nothing; a disabled control shows as not pressable
+                if ((c is Behaviour b && !b.enabled && !(c is Selectable)) || (c is Graphic g && g.color.a == 0))
+                    continue;
                 switch (c)
                 {
                     case Text text when text.text != "":
@@ -188,8 +191,16 @@ public class Commands
                     case InputField input:
                         parts.Add("[input \"" + input.text + "\"]");
                         break;
-                    case Image image when image.fillAmount < 1:
-                        parts.Add("[fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]");
+                    case Line line:
+                        // The reel's symbols from top to bottom
+                        parts.Add("[reel " + string.Join(" ", line.items.OrderByDescending(t => t.transform.localPosition.y).Select(t => t.TileType)) + "]");
+                        break;
+                    case Image _ when go.GetComponent<Tile>() != null:
+                        break;
+                    case Image image:
+                        // A button's or toggle's picture is the control itself
+                        if (image.fillAmount < 1 || go.GetComponent<Selectable>() == null)
+                            parts.Add("[picture" + (image.fillAmount < 1 ? ", fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "") + "]");
                         break;
                     case RawImage raw when raw.texture != null:
                         parts.Add("[picture " + raw.texture.width + "x" + raw.texture.height + "]");

@@ -63,7 +63,7 @@ public static class Scene
         open.openImg = open.gameObject.AddComponent<RawImage>();
         open.openImg.texture = new Texture2D(4, 4);
 
-        rootCtrl.btn_assetTip = Img(canvas, "hand_assetTip", false).transform;
+        rootCtrl.btn_assetTip = Img(canvas, "btn_assetTip", false).transform;
         rootCtrl.assetTipStart = Go("assetTipStart", canvas).transform;
         rootCtrl.assetTipEnd = Go("assetTipEnd", canvas).transform;
         rootCtrl.registerList = hidden;
@@ -152,7 +152,7 @@ public static class Scene
         p.giveMoney = Btn(main, "btn_giveMoney", null, false);
         // The panel's own handlers, bound by name (UIBase)
         foreach (string name in new[] { "mBtnSevenDay:OnClickShowSevenDay", "mBtnGoldPig:OnClickOpenFadePig",
-            "mBtnShare:OnClickOpenShare", "mBtnGetMoney:OnClickGetMoneyTip", "mBtnLevelUp:OnClick_levelUpButton" })
+            "mBtnInvite:OnClickOpenShare", "mBtnGetMoney:OnClickGetMoneyTip", "mBtnLevelUp:OnClick_levelUpButton" })
             Btn(main, name);
 
         var daily = Item(main, "DailyPack", "", true);
@@ -649,6 +649,7 @@ public static class Scene
         combine.spine_light = Add<SkeletonGraphic>(combine.transform, "spine_light", false);
         combine.spine_yanhua = Add<SkeletonGraphic>(combine.transform, "spine_yanhua", false);
         combine.img_desc = Img(combine.transform, "img_desc");
+        combine.img_desc.color = new Color(1, 1, 1, 0);
         combine.sps = new List<Sprite> { blank };
         fx.combineFx_gold = combine;
     }
