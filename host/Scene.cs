@@ -290,6 +290,8 @@ public static class Scene
     // The slot machine page: shown by scale (UIMainPanel), so it stays active
     static UISlotPanel Slot()
     {
+        // Made first, so that its Start adds the start button's press listener before UISlotPanel's spin
+        var motion = Add<SuperButtonMotion>(null, "btnController");
         var p = Add<UISlotPanel>(canvas, "Slot");
         var t = p.transform;
         p.tx_enengyProgress = Txt(t, "tx_enengyProgress");
@@ -308,7 +310,8 @@ public static class Scene
             line.items = Enumerable.Range(0, 7).Select(i => Img(line.transform, "Tile" + i).gameObject.AddComponent<Tile>()).ToArray();
             return line;
         }).ToArray();
-        p.btnController = Add<SuperButtonMotion>(t, "btnController");
+        motion.transform.SetParent(t, false);
+        p.btnController = motion;
         p.btn_startSlot = Img(p.btnController.transform, "btn_startSlot").gameObject.AddComponent<SuperBtn>();
         p.btn_startSlot.imgs = new[] { Img(p.btn_startSlot.transform, "img_normal"), Img(p.btn_startSlot.transform, "img_auto") };
         p.btn_ratioChange = Btn(t, "btn_ratioChange");

@@ -51,10 +51,10 @@ public class SendPackPanel : MonoBehaviour
         // random "withdrew X yuan" lines drawn from player info indices 0-49.
         tx_run.transform.DOLocalMoveX(-500f, 5f).OnStepComplete(delegate {
             
-            Tuple<int, string, Sprite> infoTip = PlayerInfoCenter.Instance.GetInfoGroup(UnityEngine.Random.Range(0, 50));
+            Tuple<int, string, Sprite> infoTip = PlayerInfoCenter.Instance.GetInfoGroup(UnityEngine.Random.Range(1, 50));
             string infoStr = string.Format("{0}刚刚提取了{1}元", infoTip.Item2, UnityEngine.Random.Range(0.1f, 100).ToString("F2"));
 
-            Tuple<int, string, Sprite> infoTip2 = PlayerInfoCenter.Instance.GetInfoGroup(UnityEngine.Random.Range(0, 50));
+            Tuple<int, string, Sprite> infoTip2 = PlayerInfoCenter.Instance.GetInfoGroup(UnityEngine.Random.Range(1, 50));
             string infoStr2 = string.Format("{0}刚刚提取了{1}元", infoTip2.Item2, UnityEngine.Random.Range(0.1f, 100).ToString("F2"));
 
             tx_run.text = infoStr2 + "                        " + infoStr;
