@@ -492,7 +492,7 @@ public static class Scene
         p.btn_sendLog = Btn(t, "btn_sendLog");
         p.btn_extract = Btn(t, "btn_extract");
         p.btn_back = Btn(t, "btn_back");
-        Btn(t, "btn_sendPack", detail.pack.SetSendPack);
+        Btn(t, "btn_sendPack", () => EventManager.OnOpenDetail.BroadCastEvent(null, PackDetailPanel.PackDetailState.Send));
 
         var log = Add<LogItem>(prefabs, "LogItem");
         log.img_head = Img(log.transform, "img_head");

@@ -97,7 +97,7 @@ public class AudioPlayManager : MonoBehaviour
                 break;
             case AudioPlayType.ClosePanel:
                 audio = _uiAudio;
-                clip = _audioDic[AudioPlayType.ChangeScene];
+                clip = _audioDic[AudioPlayType.ClosePanel];
                 break;
 
             case AudioPlayType.OpenPanel:

@@ -39,8 +39,6 @@ public class Example : MonoSingleton<Example>
     public Action onRewardVideoComplete;
 
     private AdNative adNative;
-    //没有加载好的激励视频时 等加载完成再播放
-    private bool showRewardOnLoad;
 
     protected override void Init()
     {
@@ -50,15 +48,6 @@ public class Example : MonoSingleton<Example>
         if (information == null)
         {
             information = gameObject.AddComponent<Text>();
-        }
-    }
-
-    void Update()
-    {
-        if (showRewardOnLoad && rewardAd != null)
-        {
-            showRewardOnLoad = false;
-            rewardAd.ShowRewardVideoAd();
         }
     }
 
@@ -83,8 +72,21 @@ public class Example : MonoSingleton<Example>
             rewardAd.ShowRewardVideoAd();
             return;
         }
-        showRewardOnLoad = true;
         LoadRewardAd(type);
+        StartCoroutine(ShowRewardAdOnLoad());
+    }
+
+    /// <summary>
+    /// 没有加载好的激励视频时 等加载完成再播放；5秒内没加载到（无填充）就放弃
+    /// </summary>
+    private IEnumerator ShowRewardAdOnLoad()
+    {
+        float giveUpTime = Time.unscaledTime + 5;
+        yield return new WaitUntil(() => rewardAd != null || Time.unscaledTime > giveUpTime);
+        if (rewardAd != null)
+        {
+            rewardAd.ShowRewardVideoAd();
+        }
     }
 
     public void LoadSplashAd()

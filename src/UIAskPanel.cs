@@ -83,9 +83,9 @@ public class UIAskPanel : MonoSingleton<UIAskPanel> {
         bool isReward = RegeditDataCenter.Instance.asset.CurCustomsPass % 5 == 0;
         //判断当前奖励图标显示的奖励item
         rewardPreview.SetVisiable(!isReward);
-        // Next multiple of five above the pass, e.g. pass 7 gives (7/5+1)*5 = 10, and pass 5 gives
-        // 10.
-        int ti = (RegeditDataCenter.Instance.asset.CurCustomsPass / 5+1) * 5;
+        // The question of the next reward pass (the next multiple of five above the pass), counted
+        // from 1 as the title is: pass 7 gives question 11.
+        int ti = (RegeditDataCenter.Instance.asset.CurCustomsPass / 5+1) * 5 + 1;
         rewardPreview.SetDesc(string.Format("第{0}题", ti));
 
         var sprite = isReward ? rewardItem.sprites[1] : rewardItem.sprites[0];
