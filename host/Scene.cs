@@ -113,6 +113,8 @@ public static class Scene
                 unit.builds.Add(build.gameObject);
                 var coins = Btn(build.transform, (items.Count + 1).ToString());
                 var item = coins.gameObject.AddComponent<BuildItem>();
+                // The id is an inspector value too: a locked building, not yet awake, is reset by it
+                item._buildId = items.Count + 1;
                 item.btn_click = coins;
                 item.img_icon = coins.GetComponent<Image>();
                 item.picture = blank;

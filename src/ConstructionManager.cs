@@ -148,8 +148,7 @@ public class ConstructionManager : MonoBehaviour
         }
 
 
-        // The total is added once here, after each building's OnClick has run.
-        RegeditDataCenter.Instance.asset.GoldenBean += allMoneyCanGet;
+        // Each building's OnClick has already added its coins.
         allMoneyCanGet = 0;
     }
 

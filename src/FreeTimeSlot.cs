@@ -43,7 +43,7 @@ public class FreeTimeSlot : MonoBehaviour
         // A stored hour of -1, or one later than now, resets the record to 0.
         if (todayHour == -1 || currentHour - todayHour < 0)
         {
-            RegeditDataCenter.Instance.localTime.TodayHoursRecord = 0;
+            RegeditDataCenter.Instance.localTime.TodayHoursRecord = todayHour = 0;
         }
         //现在时间的时间戳跟已经记录的时间戳做差值，看下相差几个小时 然后挨个计算改
         if (todayHour != currentHour && currentHour <= 12)

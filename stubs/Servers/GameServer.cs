@@ -180,7 +180,8 @@ namespace Stubs.Servers
                     return Ok(new JObject { ["v"] = 30 });
                 case "red/take2":
                 case "red/take2day":
-                    int set = route == "red/take2" ? 0 : Number(arg, "day");
+                    // Day d of the seven (2..8, as the client counts it) takes the set of take_money_config{d}
+                    int set = route == "red/take2" ? 0 : Number(arg, "day") - 1;
                     int index = Number(arg, "index");
                     if (set < (route == "red/take2" ? 0 : 1) || set > 7 || index < 0 || index >= Money(set).Length)
                     {
