@@ -88,3 +88,32 @@ public sealed class HostRun : IDisposable
             Directory.Delete(DataDir, true);
     }
 }
+
+/// <summary>
+/// Base of the tests that call the game's classes in process: a fresh data folder for PlayerPrefs, and no objects
+/// left from another test. The game keeps static state, so these tests share one collection and never run at once.
+/// </summary>
+public abstract class InProcessTest : IDisposable
+{
+    readonly string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected InProcessTest()
+    {
+        UnityEngine.Player.Reset();
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+        UnityEngine.PlayerPrefs.Reload();
+    }
+
+    protected static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++)
+            UnityEngine.Player.Frame(1f / 30);
+    }
+
+    public void Dispose()
+    {
+        UnityEngine.Player.Reset();
+        if (Directory.Exists(dir))
+            Directory.Delete(dir, true);
+    }
+}

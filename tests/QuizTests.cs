@@ -146,30 +146,8 @@ public class QuizTests
 /// The rules under the quiz, on the game's classes: the every-fifth reward and the star refill's surprise.
 /// </summary>
 [Collection("InProcess")]
-public class QuizRuleTests : IDisposable
+public class QuizRuleTests : InProcessTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-
-    public QuizRuleTests()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        PlayerPrefs.Reload();
-        Player.Reset();
-    }
-
-    public void Dispose()
-    {
-        Player.Reset();
-        if (Directory.Exists(dir))
-            Directory.Delete(dir, true);
-    }
-
-    static void Frames(int count)
-    {
-        for (int i = 0; i < count; i++)
-            Player.Frame(1f / 30);
-    }
-
     [Theory]
     [InlineData(5, true, "Gold 0.42")]
     [InlineData(7, true, "Star 2")]

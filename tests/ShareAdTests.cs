@@ -178,14 +178,8 @@ public class ShareAdTests
 /// The request encryption that ExampleTest's service-time request rests on: AESHelper, MessageTemplate, AesStringContent, RSA.
 /// </summary>
 [Collection("InProcess")]
-public class CryptoRuleTests
+public class CryptoRuleTests : InProcessTest
 {
-    public CryptoRuleTests()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")));
-        UnityEngine.PlayerPrefs.Reload();
-    }
-
     [Fact]
     public void AesRoundTripsWithTheKeyAndIvOfTheAppDataMd5()
     {

@@ -198,24 +198,8 @@ public class SlotTests
 /// The rules under the slot machine, in process: the reward table, the energy cap, the daily limits.
 /// </summary>
 [Collection("InProcess")]
-public class SlotRuleTests : IDisposable
+public class SlotRuleTests : InProcessTest
 {
-    readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-
-    public SlotRuleTests()
-    {
-        UnityEngine.Player.Reset();
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
-        UnityEngine.PlayerPrefs.Reload();
-    }
-
-    public void Dispose()
-    {
-        UnityEngine.Player.Reset();
-        if (Directory.Exists(dataDir))
-            Directory.Delete(dataDir, true);
-    }
-
     [Fact]
     public void EveryOrderOfTheCentresFindsTheEntryOfItsPacks()
     {

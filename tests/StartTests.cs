@@ -95,24 +95,8 @@ static class Saved
 /// The saved records (RegeditDataCenter) keep Unity's serialized fields and are read back on the next start.
 /// </summary>
 [Collection("InProcess")]
-public class RegeditRecordTests : IDisposable
+public class RegeditRecordTests : InProcessTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-
-    public RegeditRecordTests()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
-        PlayerPrefs.Reload();
-        Player.Reset();
-    }
-
-    public void Dispose()
-    {
-        Player.Reset();
-        if (Directory.Exists(dir))
-            Directory.Delete(dir, true);
-    }
-
     static JObject Record(string key)
     {
         return JObject.Parse(PlayerPrefs.GetString(key, "{}"));
