@@ -23,14 +23,13 @@ public class CashOutTests
     {
         var game = new HostRun();
         Directory.CreateDirectory(game.DataDir);
-        var asset = new { golds = 0.0, curCustomsPass = passes, star = 10, enengy = 20, randomPackReward = 0.3, slotRate = 1.0, selectRate = 1.0, goldenBean = beans, buildLevelUpTimes = 0 };
         var p = new JObject
         {
             ["OpenID"] = "10001",
             ["firstTimeOpenGain"] = 1,
             ["FirstLoginDate"] = DateTime.Now.AddDays(-daysAgo).ToString(CultureInfo.InvariantCulture),
             ["IS_SET_FIRST_Day"] = DateTime.Today.AddDays(1 - daysAgo).ToString(CultureInfo.InvariantCulture),
-            ["ASSET_INFO"] = JsonConvert.SerializeObject(asset),
+            ["ASSET_INFO"] = HostRun.AssetRecord(passes, beans: beans),
         };
         var u = new JObject
         {
@@ -60,8 +59,6 @@ public class CashOutTests
     {
         return screen.Any(l => l.Split(' ')[0].Contains(path));
     }
-
-    static int Beans(HostRun game) => (int)JObject.Parse((string)game.Pref("ASSET_INFO"))["goldenBean"];
 
     [Fact]
     public void SignInByVideoAdvancesTheSevenDayLine()
@@ -108,7 +105,7 @@ public class CashOutTests
             Assert.Equal("领取成功", HostRun.Text(screen, Tip));
             Assert.Equal("0", HostRun.Text(screen, "Gain/tx_curMoney"));
             Assert.Contains("btn_gain [button, not pressable]", string.Join("\n", screen));
-            Assert.Equal(0, Beans(game));
+            Assert.Equal(0, (int)game.Asset()["goldenBean"]);
             Assert.True((bool)game.ServerUser("10001")["nextDayTaken"]);
         }
     }
@@ -124,7 +121,7 @@ public class CashOutTests
             Assert.Equal("剩余0次", HostRun.Text(screen, "DiamondTiers/Tier0/_mTextTimeRemain"));
             Assert.Contains("DiamondTiers/Tier1 [toggle on]", string.Join("\n", screen));
             Assert.Equal("200", HostRun.Text(screen, "mGONormal/mTextNeedCount"));
-            Assert.Equal(7000, Beans(game));
+            Assert.Equal(7000, (int)game.Asset()["goldenBean"]);
             Assert.Equal(new[] { 1, 0, 0, 0 }, game.ServerUser("10001")["taked"][0].ToObject<int[]>());
             Assert.Equal(1, (int)game.ServerUser("10001")["cost_ads"]);
         }
@@ -140,7 +137,7 @@ public class CashOutTests
             Assert.Contains("Days/Day1 [toggle on]", string.Join("\n", screen));
             Assert.Equal("400", HostRun.Text(screen, "SevenDay/mTextNowDiamond"));
             Assert.Equal("剩余0次", HostRun.Text(screen, "SevenDay/DiamondTiers/Tier0/_mTextTimeRemain"));
-            Assert.Equal(7000, Beans(game));
+            Assert.Equal(7000, (int)game.Asset()["goldenBean"]);
             Assert.Equal(new[] { 1, 0, 0 }, game.ServerUser("10001")["taked"][1].ToObject<int[]>());
         }
     }
@@ -239,7 +236,7 @@ public class CashOutTests
         {
             string[] screen = Play(game, taps.Split('|'));
             Assert.Equal(tip, HostRun.Text(screen, Tip));
-            Assert.Equal(beans, Beans(game));
+            Assert.Equal(beans, (int)game.Asset()["goldenBean"]);
             Assert.Equal(0, (int)game.ServerUser("10001")["cost_ads"]);
             Assert.Equal(0, game.Pref("GlodPigCurrentProcess")?.Value<int>() ?? 0);
         }
@@ -254,7 +251,7 @@ public class CashOutTests
         {
             string[] screen = Play(game, "tap btn_openGain", "tap mGONewPlayer/Tier0", "wait 1.2", "tap mGONewPlayer/btn_gain");
             Assert.Equal("已经领取过", HostRun.Text(screen, Tip));
-            Assert.Equal(3000, Beans(game));
+            Assert.Equal(3000, (int)game.Asset()["goldenBean"]);
         }
         // Past the seven days the server has no tiers for today
         using (var game = Player(beans: 10000, ads2: 50, daysAgo: 8))
@@ -262,7 +259,7 @@ public class CashOutTests
             string[] screen = Play(game, "tap mBtnSevenDay", "tap SevenDay/mBtnClickGetMoney");
             Assert.Contains("Days/Day7 [toggle on]", string.Join("\n", screen));
             Assert.Equal("服务器开小差了", HostRun.Text(screen, Tip));
-            Assert.Equal(10000, Beans(game));
+            Assert.Equal(10000, (int)game.Asset()["goldenBean"]);
             Assert.Equal(0, (int)game.ServerUser("10001")["cost_ads"]);
         }
     }

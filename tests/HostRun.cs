@@ -59,11 +59,19 @@ public sealed class HostRun : IDisposable
     /// </summary>
     public static string Text(string[] screen, string path)
     {
-        string line = screen.FirstOrDefault(l => l.Split(' ')[0].EndsWith(path));
+        string line = Line(screen, path);
         if (line == null || !line.Contains('"'))
             return null;
         int from = line.IndexOf('"') + 1;
         return line.Substring(from, line.IndexOf('"', from) - from);
+    }
+
+    /// <summary>
+    /// The line of a screen showing the object whose path ends with path, or null.
+    /// </summary>
+    public static string Line(string[] screen, string path)
+    {
+        return screen.FirstOrDefault(l => l.Split(' ')[0].EndsWith(path));
     }
 
     /// <summary>
@@ -72,6 +80,50 @@ public sealed class HostRun : IDisposable
     public JToken Pref(string key)
     {
         return JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "PlayerPrefs.json")))[key];
+    }
+
+    /// <summary>
+    /// The saved asset record (RegeditDataCenter's ASSET_INFO).
+    /// </summary>
+    public JObject Asset()
+    {
+        return JObject.Parse((string)Pref("ASSET_INFO"));
+    }
+
+    /// <summary>
+    /// An asset record as the game saves it, for a player's progress written before a run.
+    /// </summary>
+    public static string AssetRecord(int pass = 0, int stars = 10, int energy = 20, float rate = 1, int beans = 0, float golds = 0)
+    {
+        return new JObject
+        {
+            ["golds"] = golds, ["curCustomsPass"] = pass, ["star"] = stars, ["enengy"] = energy, ["randomPackReward"] = 0.3,
+            ["slotRate"] = 1.0, ["selectRate"] = rate, ["goldenBean"] = beans, ["buildLevelUpTimes"] = 0,
+        }.ToString(Newtonsoft.Json.Formatting.None);
+    }
+
+    /// <summary>
+    /// Changes a saved file of the data folder (PlayerPrefs.json, server_users.json) before a run; an absent one starts empty.
+    /// </summary>
+    public void Edit(string file, Action<JObject> edit)
+    {
+        string path = Path.Combine(DataDir, file);
+        Directory.CreateDirectory(DataDir);
+        var json = File.Exists(path) ? JObject.Parse(File.ReadAllText(path)) : new JObject();
+        edit(json);
+        File.WriteAllText(path, json.ToString());
+    }
+
+    /// <summary>
+    /// Sets saved PlayerPrefs values before a run.
+    /// </summary>
+    public void SetPrefs(params (string key, object value)[] values)
+    {
+        Edit("PlayerPrefs.json", prefs =>
+        {
+            foreach (var (key, value) in values)
+                prefs[key] = JToken.FromObject(value);
+        });
     }
 
     /// <summary>

@@ -66,7 +66,7 @@ public class PackTests
         using (var game = new HostRun())
         {
             game.Run("tap btn_packChat");
-            EditJson(Path.Combine(game.DataDir, "server_users.json"), o => o["users"]["10001"]["packTotal"] = 290);
+            game.Edit("server_users.json", o => o["users"]["10001"]["packTotal"] = 290);
             string output = game.Run("tap btn_packChat", "tap btn_extract", "screen", "tap card/btn_open", "tap PackOperator",
                 "wait 1", "tap PackDetail/mBtnClose", "tap btn_extract", "screen");
             Assert.Equal("红包最低提现额度为0.3元", HostRun.Text(HostRun.Screen(output, 2), "Tips/message/tx_msg"));
@@ -118,7 +118,7 @@ public class PackTests
             string[] spent = HostRun.Screen(output);
             Assert.Equal("今日次数已用完", HostRun.Text(spent, "Tips/message/tx_msg"));
             Assert.Equal(0, Count(spent, "SpecialPack/btn_open"));
-            Assert.InRange(Beans(game), 3 * 59, 3 * 99);
+            Assert.InRange((int)game.Asset()["goldenBean"], 3 * 59, 3 * 99);
             Assert.Equal(0, (int)game.Pref("LIMIT_STATEMainPanel_GainPack"));
         }
     }
@@ -139,7 +139,7 @@ public class PackTests
             int videoPack = int.Parse(HostRun.Text(third, "GainPack/Bean/tx_desc").Replace("金币", ""));
             Assert.InRange(videoPack, 80, 160);
             Assert.Contains("[ad] show reward video", output);
-            Assert.InRange(Beans(game) - videoPack, 100, 120);
+            Assert.InRange((int)game.Asset()["goldenBean"] - videoPack, 100, 120);
             Assert.Equal(0, (int)game.Pref("ClickFlyButtonTime"));
         }
     }
@@ -164,7 +164,7 @@ public class PackTests
             if (opened >= 10)
                 Assert.Equal("再赚" + (100 - golds).ToString("F2", Inv) + "元即可提现", HostRun.Text(cash, "GainPack/Cash/tx_condition"));
             Assert.Equal(0, Count(HostRun.Screen(output), "UnlockTip/btn_gain"));
-            Assert.Equal(beans, Beans(game));
+            Assert.Equal(beans, (int)game.Asset()["goldenBean"]);
             Assert.Equal(openedAfter, (int)game.Pref("ShowGainRedPackRewardTime"));
         }
     }
@@ -213,7 +213,7 @@ public class PackTests
             Assert.InRange(shown - left, -10, 10);
             Assert.Equal("明日可提现", HostRun.Text(screen, "btn_GetMoneyTip/tx_tip"));
 
-            EditJson(Path.Combine(game.DataDir, "PlayerPrefs.json"), o => o["CountDownTime"] = DateTime.Today.AddDays(-1).ToString(Inv));
+            game.Edit("PlayerPrefs.json", o => o["CountDownTime"] = DateTime.Today.AddDays(-1).ToString(Inv));
             screen = HostRun.Screen(game.Run("wait 2", "screen"));
             Assert.Null(HostRun.Text(screen, "Main/timeTip/tx_timeRemain"));
             Assert.Equal("立即提现", HostRun.Text(screen, "btn_GetMoneyTip/tx_tip"));
@@ -223,17 +223,5 @@ public class PackTests
     static int Count(string[] screen, string pathEnd)
     {
         return screen.Count(l => l.Split(' ')[0].EndsWith(pathEnd));
-    }
-
-    static int Beans(HostRun game)
-    {
-        return (int)JObject.Parse((string)game.Pref("ASSET_INFO"))["goldenBean"];
-    }
-
-    static void EditJson(string file, Action<JObject> edit)
-    {
-        var json = JObject.Parse(File.ReadAllText(file));
-        edit(json);
-        File.WriteAllText(file, json.ToString());
     }
 }

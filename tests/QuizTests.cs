@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,10 +26,10 @@ public class QuizTests
             Assert.Equal("第6题", HostRun.Text(reward, "Reward/secondItem/tx_desc"));
             Assert.Equal("8", HostRun.Text(reward, "AssetBar/Stars/tx_desc"));
 
-            Assert.Null(Saved.Line(next, "Reward/btn_next"));
+            Assert.Null(HostRun.Line(next, "Reward/btn_next"));
             Assert.Equal("第2题", HostRun.Text(next, "QA/tx_title"));
-            Assert.Null(Saved.Line(next, "QA/Answer1/img_right"));
-            Assert.Equal((1, 8), ((int)Saved.Asset(game)["curCustomsPass"], (int)Saved.Asset(game)["star"]));
+            Assert.Null(HostRun.Line(next, "QA/Answer1/img_right"));
+            Assert.Equal((1, 8), ((int)game.Asset()["curCustomsPass"], (int)game.Asset()["star"]));
         }
     }
 
@@ -47,7 +46,7 @@ public class QuizTests
                 Assert.Contains("Canvas/QA/Answer" + wrong + "/img_error [picture]", screen);
             }
             Assert.Contains("Canvas/QA/Answer1 [button]", screen);
-            Assert.Null(Saved.Line(screen, "Answer1/img_error"));
+            Assert.Null(HostRun.Line(screen, "Answer1/img_error"));
             // Only the wrong pick cost a star
             Assert.Equal("9", HostRun.Text(screen, "AssetBar/Stars/tx_desc"));
         }
@@ -63,12 +62,12 @@ public class QuizTests
             string[] plain = HostRun.Screen(output, 2), reward = HostRun.Screen(output);
             Assert.Equal("第5题", HostRun.Text(plain, "QA/tx_title"));
             Assert.Equal("X2", HostRun.Text(plain, "QA/rewardItem/tx_desc"));
-            Assert.NotNull(Saved.Line(plain, "QA/rewardPreview"));
+            Assert.NotNull(HostRun.Line(plain, "QA/rewardPreview"));
             // Pass 5: the pack, no preview, and the pack's share drawn and saved
             Assert.Equal("第6题", HostRun.Text(reward, "QA/tx_title"));
             Assert.Equal("???", HostRun.Text(reward, "QA/rewardItem/tx_desc"));
-            Assert.Null(Saved.Line(reward, "QA/rewardPreview"));
-            float share = (float)Saved.Asset(game)["randomPackReward"];
+            Assert.Null(HostRun.Line(reward, "QA/rewardPreview"));
+            float share = (float)game.Asset()["randomPackReward"];
             Assert.InRange(share, 0.1f, 0.9f);
             Assert.NotEqual(0.3f, share);
         }
@@ -95,18 +94,18 @@ public class QuizTests
                 "tap StarFill/panelRoot/btn_watchVideo", "wait 1", "screen");
             string[] spent = HostRun.Screen(output, 3), offer = HostRun.Screen(output, 2), filled = HostRun.Screen(output);
             // The one star answers
-            Assert.NotNull(Saved.Line(spent, "Reward/btn_next"));
+            Assert.NotNull(HostRun.Line(spent, "Reward/btn_next"));
             Assert.Equal("0", HostRun.Text(spent, "AssetBar/Stars/tx_desc"));
             // With none the answer shows nothing and the refill is offered
-            Assert.NotNull(Saved.Line(offer, "StarFill/panelRoot/btn_watchVideo"));
+            Assert.NotNull(HostRun.Line(offer, "StarFill/panelRoot/btn_watchVideo"));
             Assert.Contains("Canvas/QA/Answer1 [button]", offer);
-            Assert.Null(Saved.Line(offer, "Answer1/img_right"));
-            Assert.Null(Saved.Line(offer, "Answer1/img_error"));
+            Assert.Null(HostRun.Line(offer, "Answer1/img_right"));
+            Assert.Null(HostRun.Line(offer, "Answer1/img_error"));
             Assert.Equal("第5题", HostRun.Text(offer, "QA/tx_title"));
             // The video gives three (the surprise offer that may follow is QuizRuleTests')
-            Assert.Null(Saved.Line(filled, "StarFill/panelRoot"));
+            Assert.Null(HostRun.Line(filled, "StarFill/panelRoot"));
             Assert.Equal("3", HostRun.Text(filled, "AssetBar/Stars/tx_desc"));
-            Assert.Equal((4, 3), ((int)Saved.Asset(game)["curCustomsPass"], (int)Saved.Asset(game)["star"]));
+            Assert.Equal((4, 3), ((int)game.Asset()["curCustomsPass"], (int)game.Asset()["star"]));
         }
     }
 
@@ -122,7 +121,7 @@ public class QuizTests
             string[] fx = HostRun.Screen(output, 2), fxGone = HostRun.Screen(output);
             // A second tip restarts the one second it shows
             Assert.Equal("当前网络无法连接红包频道", HostRun.Text(tip, "Tips/message/tx_msg"));
-            Assert.Null(Saved.Line(tipGone, "Tips/message"));
+            Assert.Null(HostRun.Line(tipGone, "Tips/message"));
             // The background plays from the start; the reward pop-up's sound, the pack's ribbons for about 2 s
             Assert.Contains("Managers/Audio [sound Ask]", tip);
             Assert.Contains("Managers/Audio/_combatAudio [sound OpenPanel]", fx);

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Stubs.Servers;
 using Xunit;
@@ -13,26 +11,6 @@ using Xunit;
 /// </summary>
 public class SlotTests
 {
-    // Writes PlayerPrefs values before a run; ASSET_INFO from the pass, energy and rate
-    internal static void SetPrefs(HostRun game, params (string key, object value)[] values)
-    {
-        string file = Path.Combine(game.DataDir, "PlayerPrefs.json");
-        Directory.CreateDirectory(game.DataDir);
-        var prefs = File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
-        foreach (var (key, value) in values)
-            prefs[key] = JToken.FromObject(value);
-        File.WriteAllText(file, prefs.ToString());
-    }
-
-    internal static string Asset(int pass = 0, int energy = 20, int rate = 1)
-    {
-        return new JObject { ["golds"] = 0.0, ["curCustomsPass"] = pass, ["star"] = 10, ["enengy"] = energy,
-            ["randomPackReward"] = 0.3, ["slotRate"] = 1.0, ["selectRate"] = (float)rate, ["goldenBean"] = 0,
-            ["buildLevelUpTimes"] = 0 }.ToString(Formatting.None);
-    }
-
-    static JObject SavedAsset(HostRun game) => JObject.Parse((string)game.Pref("ASSET_INFO"));
-
     // The centre tile of each reel: the second from the top (Line.curCenter)
     static string[] Centres(string[] screen)
     {
@@ -62,7 +40,7 @@ public class SlotTests
             string reward = HostRun.Text(screen, "Slot/tx_rewardDesc");
             bool energyWin = c.All(t => t == "Energy");
             Assert.Equal(energyWin ? "22/50" : "18/50", HostRun.Text(screen, "Slot/tx_enengyProgress"));
-            var asset = SavedAsset(game);
+            var asset = game.Asset();
             Assert.Equal(energyWin ? 22 : 18, (int)asset["enengy"]);
             if (c.Any(t => t == "BigRedPack" || t == "SmallReadPack"))
             {
@@ -110,14 +88,14 @@ public class SlotTests
     {
         using (var game = new HostRun())
         {
-            SetPrefs(game, ("ASSET_INFO", Asset(energy: 2, rate: 3)));
+            game.SetPrefs(("ASSET_INFO", HostRun.AssetRecord(energy: 2, rate: 3)));
             string output = game.Run("tap btn_enterSlot", "screen", "tap btn_startSlot", "wait 3", "screen");
             string[] before = HostRun.Screen(output, 2), after = HostRun.Screen(output);
             Assert.Equal("倍数x3", HostRun.Text(after, "Slot/tx_selectRate"));
             Assert.Equal("2/50", HostRun.Text(after, "Slot/tx_enengyProgress"));
             Assert.Null(HostRun.Text(after, "Slot/tx_rewardDesc"));
             Assert.Equal(Reels(before), Reels(after));
-            Assert.Equal(2, (int)SavedAsset(game)["enengy"]);
+            Assert.Equal(2, (int)game.Asset()["enengy"]);
         }
     }
 
@@ -132,7 +110,7 @@ public class SlotTests
             Assert.Equal(9, (int)game.Pref("LIMIT_STATESlotPanel_AddEnegy"));
 
             // The day's last video: the button goes
-            SetPrefs(game, ("LIMIT_STATESlotPanel_AddEnegy", 1));
+            game.SetPrefs(("LIMIT_STATESlotPanel_AddEnegy", 1));
             screen = HostRun.Screen(game.Run("wait 1.5", "tap btn_enterSlot", "tap btn_addSlot", "screen"));
             Assert.Equal("26/50", HostRun.Text(screen, "Slot/tx_enengyProgress"));
             Assert.DoesNotContain(screen, l => l.Contains("btn_addSlot"));
@@ -164,10 +142,10 @@ public class SlotTests
             game.Settings["TIME_SERVER_URL"] = server.Start();
             try
             {
-                SetPrefs(game, ("LOCAL_TIME", "{\"loginTime\":\"\",\"todayFreeAmount\":-1,\"todayHoursRecord\":" + savedHour + "}"));
+                game.SetPrefs(("LOCAL_TIME", "{\"loginTime\":\"\",\"todayFreeAmount\":-1,\"todayHoursRecord\":" + savedHour + "}"));
                 string[] screen = HostRun.Screen(game.Run("tap btn_enterSlot", "wait 1.5", "screen"));
                 var time = JObject.Parse((string)game.Pref("LOCAL_TIME"));
-                return (HostRun.Text(screen, "Slot/FreeTime"), (int)SavedAsset(game)["enengy"], (int)time["todayHoursRecord"]);
+                return (HostRun.Text(screen, "Slot/FreeTime"), (int)game.Asset()["enengy"], (int)time["todayHoursRecord"]);
             }
             finally
             {

@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,17 +13,17 @@ public class StartTests
         {
             string output = game.Run("screen", "wait 3", "tap btn_guideQA", "screen");
             string[] start = HostRun.Screen(output, 2), quiz = HostRun.Screen(output);
-            Assert.NotNull(Saved.Line(start, "Canvas/OpenScreen"));
+            Assert.NotNull(HostRun.Line(start, "Canvas/OpenScreen"));
             Assert.Equal("0.000", HostRun.Text(start, "AssetBar/Golds/tx_desc"));
             Assert.Equal("10", HostRun.Text(start, "AssetBar/Stars/tx_desc"));
             Assert.Equal("20", HostRun.Text(start, "AssetBar/Energy/tx_desc"));
             Assert.Equal("0", HostRun.Text(start, "AssetBar/Beans/tx_desc"));
             Assert.Equal("￥0.000元", HostRun.Text(start, "AssetBar/tx_TrueMoney"));
             Assert.Equal("点击开始答题", HostRun.Text(start, "Guide/firstAsk/tx_hint"));
-            Assert.Null(Saved.Line(start, "Town/Group2/Build2_1"));
+            Assert.Null(HostRun.Line(start, "Town/Group2/Build2_1"));
             // The open screen goes after 3 seconds; the guide's button leads into the quiz and the guide goes
-            Assert.Null(Saved.Line(quiz, "Canvas/OpenScreen"));
-            Assert.Null(Saved.Line(quiz, "Guide/firstAsk/tx_hint"));
+            Assert.Null(HostRun.Line(quiz, "Canvas/OpenScreen"));
+            Assert.Null(HostRun.Line(quiz, "Guide/firstAsk/tx_hint"));
             Assert.Equal("第1题", HostRun.Text(quiz, "QA/tx_title"));
         }
     }
@@ -44,21 +42,20 @@ public class StartTests
             Assert.Equal("1200", HostRun.Text(main, "AssetBar/Beans/tx_desc"));
             Assert.Equal("￥0.120元", HostRun.Text(main, "AssetBar/tx_TrueMoney"));
             // Passes 2, 6 and 8 unlock the first three houses; 11 the next
-            Assert.NotNull(Saved.Line(main, "Town/Group2/Build2_3"));
-            Assert.Null(Saved.Line(main, "Town/Group2/Build2_4"));
+            Assert.NotNull(HostRun.Line(main, "Town/Group2/Build2_3"));
+            Assert.Null(HostRun.Line(main, "Town/Group2/Build2_4"));
             Assert.Equal(3, main.Count(l => l.Split(' ')[0].Contains("/Build")));
             // The guide was done before: it doesn't show again
-            Assert.Null(Saved.Line(main, "Guide/firstAsk"));
+            Assert.Null(HostRun.Line(main, "Guide/firstAsk"));
             string[] quiz = HostRun.Screen(output);
             Assert.Equal("第9题", HostRun.Text(quiz, "QA/tx_title"));
             Assert.Equal("16 x 4 = ?", HostRun.Text(quiz, "QA/tx_question"));
         }
     }
-
 }
 
 /// <summary>
-/// The saved records between starts: the asset record as the game saves it, and reading screens.
+/// The saved progress written between starts.
 /// </summary>
 static class Saved
 {
@@ -67,27 +64,7 @@ static class Saved
     /// </summary>
     public static void Write(HostRun game, int pass, int stars, float golds = 0, int energy = 20, int beans = 0)
     {
-        var asset = new JObject
-        {
-            ["golds"] = golds, ["curCustomsPass"] = pass, ["star"] = stars, ["enengy"] = energy, ["randomPackReward"] = 0.3,
-            ["slotRate"] = 1.0, ["selectRate"] = 1.0, ["goldenBean"] = beans, ["buildLevelUpTimes"] = 0,
-        };
-        Directory.CreateDirectory(game.DataDir);
-        var prefs = new JObject { ["first"] = 1, ["ASSET_INFO"] = asset.ToString(Formatting.None) };
-        File.WriteAllText(Path.Combine(game.DataDir, "PlayerPrefs.json"), prefs.ToString());
-    }
-
-    public static JObject Asset(HostRun game)
-    {
-        return JObject.Parse((string)game.Pref("ASSET_INFO"));
-    }
-
-    /// <summary>
-    /// The line of a screen showing the object whose path ends with path, or null.
-    /// </summary>
-    public static string Line(string[] screen, string path)
-    {
-        return screen.FirstOrDefault(l => l.Split(' ')[0].EndsWith(path));
+        game.SetPrefs(("first", 1), ("ASSET_INFO", HostRun.AssetRecord(pass, stars, energy, beans: beans, golds: golds)));
     }
 }
 

@@ -9,7 +9,6 @@ using Xunit;
 /// </summary>
 public class TownTests
 {
-    static int SavedBeans(HostRun game) => (int)JObject.Parse((string)game.Pref("ASSET_INFO"))["goldenBean"];
 
     static bool Shows(string[] screen, string path) => Array.Exists(screen, l => l.StartsWith("Canvas/" + path + " "));
 
@@ -18,7 +17,7 @@ public class TownTests
     {
         using (var game = new HostRun())
         {
-            SlotTests.SetPrefs(game, ("ASSET_INFO", SlotTests.Asset(pass: 2)));
+            game.SetPrefs(("ASSET_INFO", HostRun.AssetRecord(pass: 2)));
             string output = game.Run("screen", "wait 30", "screen", "tap 2", "screen", "wait 2", "screen");
             string[] start = HostRun.Screen(output, 4), full = HostRun.Screen(output, 3);
             string[] tapped = HostRun.Screen(output, 2), end = HostRun.Screen(output);
@@ -33,7 +32,7 @@ public class TownTests
             Assert.InRange(coins, 50, 60);
             Assert.False(Shows(tapped, "Town/Group2/Build2_1/2"));
             Assert.Equal(coins.ToString(), HostRun.Text(end, "AssetBar/Beans/tx_desc"));
-            Assert.Equal(coins, SavedBeans(game));
+            Assert.Equal(coins, (int)game.Asset()["goldenBean"]);
             Assert.Equal(400 - coins, (int)game.Pref("Build_Now_Left_Money2"));
         }
     }
@@ -43,11 +42,11 @@ public class TownTests
     {
         using (var game = new HostRun())
         {
-            SlotTests.SetPrefs(game, ("ASSET_INFO", SlotTests.Asset(pass: 2)));
+            game.SetPrefs(("ASSET_INFO", HostRun.AssetRecord(pass: 2)));
             string[] screen = HostRun.Screen(game.Run("wait 30", "tap mBtnLevelUp", "tap btn_GetAllMoney", "wait 2", "screen"));
             int collected = 400 - (int)game.Pref("Build_Now_Left_Money2");
             Assert.InRange(collected, 50, 60);
-            Assert.Equal(collected, SavedBeans(game));
+            Assert.Equal(collected, (int)game.Asset()["goldenBean"]);
             Assert.Equal(collected.ToString(), HostRun.Text(screen, "AssetBar/Beans/tx_desc"));
         }
     }
@@ -57,7 +56,7 @@ public class TownTests
     {
         using (var game = new HostRun())
         {
-            SlotTests.SetPrefs(game, ("ASSET_INFO", SlotTests.Asset(pass: 2)));
+            game.SetPrefs(("ASSET_INFO", HostRun.AssetRecord(pass: 2)));
             string output = game.Run("wait 1.5", "tap mBtnLevelUp", "tap btn_UpLevel1", "tap btn_UpLevel2", "tap btn_UpLevel3",
                 "screen", "tap btn_SeeVideo", "tap btn_confirm", "screen");
             string[] upgraded = HostRun.Screen(output, 2), video = HostRun.Screen(output);
@@ -82,7 +81,7 @@ public class TownTests
         using (var game = new HostRun())
         {
             // Three seconds left of the first step (1 minute, 1 point); the next is 3 minutes for 2 points
-            SlotTests.SetPrefs(game, ("LevelUpTimes_RemainTime", 3));
+            game.SetPrefs(("LevelUpTimes_RemainTime", 3));
             string output = game.Run("tap mBtnLevelUp", "wait 1", "screen", "wait 3", "screen");
             string[] before = HostRun.Screen(output, 2), after = HostRun.Screen(output);
             Assert.Equal("剩余次数10次", HostRun.Text(before, "LevelUp/tx_CanLevelUp"));
@@ -97,7 +96,7 @@ public class TownTests
     static HostRun NextDay()
     {
         var game = new HostRun();
-        SlotTests.SetPrefs(game, ("ASSET_INFO", SlotTests.Asset(pass: 2)), ("NowRewardIndex", 3),
+        game.SetPrefs(("ASSET_INFO", HostRun.AssetRecord(pass: 2)), ("NowRewardIndex", 3),
             ("LevelUpTimes_RemainTime", 100), ("Build_Now_Left_Money2", 0),
             ("IS_SET_FIRST_Day", DateTime.Today.ToString(CultureInfo.InvariantCulture)),
             ("FirstLoginDate", DateTime.Now.AddDays(-1).ToString(CultureInfo.InvariantCulture)));
