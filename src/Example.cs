@@ -81,8 +81,7 @@ public class Example : MonoSingleton<Example>
     /// </summary>
     private IEnumerator ShowRewardAdOnLoad()
     {
-        float giveUpTime = Time.unscaledTime + 5;
-        yield return new WaitUntil(() => rewardAd != null || Time.unscaledTime > giveUpTime);
+        yield return WaitLoaded(() => rewardAd);
         if (rewardAd != null)
         {
             rewardAd.ShowRewardVideoAd();
@@ -135,8 +134,7 @@ public class Example : MonoSingleton<Example>
         {
             load();
         }
-        float giveUpTime = Time.unscaledTime + 5;
-        yield return new WaitUntil(() => ad() != null || Time.unscaledTime > giveUpTime);
+        yield return WaitLoaded(ad);
         if (ad() == null)
         {
             yield break;
@@ -144,6 +142,15 @@ public class Example : MonoSingleton<Example>
         ad().SetExpressInteractionListener(new ExpressAdInteractionListener(this, type));
         ad().SetDownloadListener(new AppDownloadListener(this));
         ad().ShowExpressAd();
+    }
+
+    /// <summary>
+    /// 等广告加载完成，最多5秒
+    /// </summary>
+    private IEnumerator WaitLoaded(Func<object> ad)
+    {
+        float giveUpTime = Time.unscaledTime + 5;
+        yield return new WaitUntil(() => ad() != null || Time.unscaledTime > giveUpTime);
     }
 
     public void DisposeBannerAd()
