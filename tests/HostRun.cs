@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using Newtonsoft.Json.Linq;
+using Stubs.Servers;
 
 /// <summary>
 /// Plays the game as a person does: runs the host (its own scene, stand-in servers on loopback) with typed
@@ -13,12 +15,16 @@ public sealed class HostRun : IDisposable
 {
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
+    Clock clock;
+    int offset;
 
     /// <summary>
-    /// One start of the game: the commands, then the end of input; what it printed.
+    /// One start of the game, in an afternoon (Afternoon): the commands, then the end of input; what it printed.
     /// </summary>
     public string Run(params string[] commands)
     {
+        if (clock == null)
+            Afternoon();
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Host.dll"))
         {
             RedirectStandardInput = true,
@@ -134,8 +140,40 @@ public sealed class HostRun : IDisposable
         return (JObject)JObject.Parse(File.ReadAllText(Path.Combine(DataDir, "server_users.json")))["users"][uid];
     }
 
+    /// <summary>
+    /// Puts the runs in an afternoon of the test's own day: the local clock (TZ), and the time address, which answers
+    /// that same moment (TimerCenter reads it as Beijing time) or the fixed moment server. The morning hours give free
+    /// energy (FreeTimeSlot), which would otherwise change with the hour the tests run at.
+    /// </summary>
+    public void Afternoon(DateTimeOffset? server = null)
+    {
+        DateTime now = DateTime.Now, utc = DateTime.UtcNow;
+        offset = Enumerable.Range(-12, 27).Where(o => utc.AddHours(o).Hour > 12)
+            .OrderBy(o => (utc.AddHours(o).Date == now.Date ? 0 : 100) + Math.Abs((utc.AddHours(o) - now).TotalHours)).First();
+        Settings["TZ"] = offset >= 0 ? "Etc/GMT-" + offset : "Etc/GMT+" + -offset;
+        clock = new Clock { Now = () => server ?? DateTimeOffset.UtcNow.AddHours(offset - 8) };
+        Settings["TIME_SERVER_URL"] = clock.Start();
+    }
+
+    /// <summary>
+    /// The runs' local clock.
+    /// </summary>
+    public DateTime Now => DateTime.UtcNow.AddHours(offset);
+
+    // The time address answering the moment Now gives
+    class Clock : StubHttpServer
+    {
+        public Func<DateTimeOffset> Now;
+
+        protected override (int status, string type, byte[] body)? Handle(HttpListenerRequest request)
+        {
+            return Text(200, "application/json", "{\"data\":{\"t\":\"" + Now().ToUnixTimeMilliseconds() + "\"}}");
+        }
+    }
+
     public void Dispose()
     {
+        clock?.Stop();
         if (Directory.Exists(DataDir))
             Directory.Delete(DataDir, true);
     }

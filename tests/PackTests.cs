@@ -208,7 +208,7 @@ public class PackTests
         using (var game = new HostRun())
         {
             string[] screen = HostRun.Screen(game.Run("wait 2", "screen"));
-            double left = (DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds % (24 * 3600);
+            double left = (game.Now.Date.AddDays(1) - game.Now).TotalSeconds % (24 * 3600);
             double shown = TimeSpan.Parse(HostRun.Text(screen, "Main/timeTip/tx_timeRemain"), Inv).TotalSeconds;
             Assert.InRange(shown - left, -10, 10);
             Assert.Equal("明日可提现", HostRun.Text(screen, "btn_GetMoneyTip/tx_tip"));

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using Newtonsoft.Json.Linq;
-using Stubs.Servers;
 using Xunit;
 
 /// <summary>
@@ -118,39 +116,17 @@ public class SlotTests
         }
     }
 
-    // The time address answering one fixed moment
-    class FixedTime : StubHttpServer
-    {
-        public DateTimeOffset Now;
-
-        protected override (int status, string type, byte[] body)? Handle(HttpListenerRequest request)
-        {
-            return Text(200, "application/json", "{\"data\":{\"t\":\"" + Now.ToUnixTimeMilliseconds() + "\"}}");
-        }
-    }
-
-    // Free energy at game-server time 10:30 (Beijing), the record at savedHour; the local clock is put in the
-    // afternoon (its hours give nothing), so only the server's time counts
+    // Free energy at game-server time 10:30 (Beijing), the record at savedHour; the local clock is in the afternoon
+    // (its hours give nothing), so only the server's time counts
     static (string text, int energy, int record) FreeEnergy(int savedHour)
     {
-        var server = new FixedTime { Now = new DateTimeOffset(2030, 1, 2, 2, 30, 0, TimeSpan.Zero) };
         using (var game = new HostRun())
         {
-            int h = DateTime.UtcNow.Hour;
-            int offset = Enumerable.Range(-12, 27).First(o => (h + o + 48) % 24 >= 15 && (h + o + 48) % 24 <= 20);
-            game.Settings["TZ"] = offset >= 0 ? "Etc/GMT-" + offset : "Etc/GMT+" + -offset;
-            game.Settings["TIME_SERVER_URL"] = server.Start();
-            try
-            {
-                game.SetPrefs(("LOCAL_TIME", "{\"loginTime\":\"\",\"todayFreeAmount\":-1,\"todayHoursRecord\":" + savedHour + "}"));
-                string[] screen = HostRun.Screen(game.Run("tap btn_enterSlot", "wait 1.5", "screen"));
-                var time = JObject.Parse((string)game.Pref("LOCAL_TIME"));
-                return (HostRun.Text(screen, "Slot/FreeTime"), (int)game.Asset()["enengy"], (int)time["todayHoursRecord"]);
-            }
-            finally
-            {
-                server.Stop();
-            }
+            game.Afternoon(new DateTimeOffset(2030, 1, 2, 2, 30, 0, TimeSpan.Zero));
+            game.SetPrefs(("LOCAL_TIME", "{\"loginTime\":\"\",\"todayFreeAmount\":-1,\"todayHoursRecord\":" + savedHour + "}"));
+            string[] screen = HostRun.Screen(game.Run("tap btn_enterSlot", "wait 1.5", "screen"));
+            var time = JObject.Parse((string)game.Pref("LOCAL_TIME"));
+            return (HostRun.Text(screen, "Slot/FreeTime"), (int)game.Asset()["enengy"], (int)time["todayHoursRecord"]);
         }
     }
 
