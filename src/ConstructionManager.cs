@@ -16,7 +16,7 @@ public class ConstructionManager : MonoBehaviour
 
     /// <summary>
     /// Each entry is (group, index within group, level); group and index are 1-based into
-    /// constructionMap. Level 153 has no entry here, and (6,1) appears twice.
+    /// constructionMap. (6,1) appears twice.
     /// </summary>
     public List<Tuple<int, int, int>> unlockCondition = new List<Tuple<int, int, int>>
     {
@@ -34,6 +34,7 @@ public class ConstructionManager : MonoBehaviour
         new Tuple<int, int, int>(4, 3, 79),
         new Tuple<int, int, int>(4, 4, 102),
         new Tuple<int, int, int>(5, 1, 126),
+        new Tuple<int, int, int>(5, 2, 153),
         new Tuple<int, int, int>(6, 1, 183),
         new Tuple<int, int, int>(6, 1, 216),
         new Tuple<int, int, int>(7, 1, 252),
@@ -194,7 +195,6 @@ public class ConstructionManager : MonoBehaviour
         Tuple<int, int, int> result;
         if (unlockPoints.Contains(index))
         {
-            // Returns null when the level is in unlockPoints but has no matching tuple (e.g. 153).
             result = unlockCondition.Find(a => a.Item3 == index);
         }
         else
@@ -235,7 +235,8 @@ public class ConstructionManager : MonoBehaviour
 
     public Tuple<int, string, Sprite> GetNearestBuildInfo(int level)
     {
-        var resultLevel = unlockPoints.Find(a => a > level);
+        // Past the last unlock point, the last one.
+        var resultLevel = unlockPoints.Find(a => a > level || a == unlockPoints[unlockPoints.Count - 1]);
 
         // Passing resultLevel - 1 makes GetNearestBuild find resultLevel itself again.
         Sprite vvv = GetNearestBuild(resultLevel - 1);
@@ -253,11 +254,11 @@ public class ConstructionManager : MonoBehaviour
 
     /// <summary>
     /// Looks up the point above level, not level itself; for level 6 it returns the sprite of the
-    /// level 8 building.
+    /// level 8 building. Past the last unlock point, it returns the last building's.
     /// </summary>
     public Sprite CheckBuild(int level)
     {
-        int findindex = unlockPoints.Find(a => a > level);
+        int findindex = unlockPoints.Find(a => a > level || a == unlockPoints[unlockPoints.Count - 1]);
         Tuple<int, int, int> unlock = unlockCondition.Find(a => a.Item3 == findindex);
         return GetActivate(unlock.Item1, unlock.Item2).GetComponentInChildren<Image>().sprite;
     }

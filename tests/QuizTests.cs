@@ -33,6 +33,27 @@ public class QuizTests
         }
     }
 
+    // Late questions: the one before question 153's building, and the last one the table counts; answer is the
+    // right option of the saved pass's question
+    [Theory]
+    [InlineData(125, 3, "第153题", "Town/Group5/Build5_1")]
+    [InlineData(251, 1, "第252题", "Town/Group7/Build7_1")]
+    public void LateRightAnswersOpenTheRewardAndAdvanceThePass(int pass, int answer, string nextBuilding, string unlocked)
+    {
+        using (var game = new HostRun())
+        {
+            Saved.Write(game, pass, stars: 10);
+            string output = game.Run("tap btn_enterQA", "tap Answer" + answer, "wait 0.5", "screen", "tap btn_next", "screen");
+            string[] reward = HostRun.Screen(output, 2), next = HostRun.Screen(output);
+            Assert.DoesNotContain("[Exception]", output);
+            Assert.Equal("第" + (pass + 1) + "题", HostRun.Text(reward, "Reward/tx_curLv"));
+            Assert.Equal(nextBuilding, HostRun.Text(reward, "Reward/prevItem/tx_desc"));
+            Assert.Equal("第" + (pass + 2) + "题", HostRun.Text(next, "QA/tx_title"));
+            Assert.NotNull(HostRun.Line(next, unlocked));
+            Assert.Equal(pass + 1, (int)game.Asset()["curCustomsPass"]);
+        }
+    }
+
     [Fact]
     public void HintClearsTheTwoWrongOptionsNotYetShown()
     {
