@@ -42,6 +42,8 @@ public class WeChatComponent : MonoSingleton<WeChatComponent>
                     return;
                 }
                 MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID = res.data.uid;
+                //预加载的激励视频还带着登录前的空用户id，用这个OpenID重新加载
+                MonoSingleton<Example>.Instance.LoadRewardAd(0);
                 UpdateUserInfoMes();
             });
         });

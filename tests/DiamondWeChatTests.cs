@@ -49,9 +49,11 @@ public class DiamondWeChatTests
     {
         using (var game = new HostRun())
         {
-            game.Run("tap btn_openGain", "wait 0.5");
+            // Signed in after the video was preloaded (3 s after start): the first video is the user's on the server
+            game.Run("wait 3.5", "tap btn_openGain", "wait 0.5", "tap btn_back", "tap mBtnDiamond1", "tap mBtnSeeVideo", "wait 1");
             Assert.Equal("10001", (string)game.Pref("OpenID"));
             Assert.Equal("player", (string)game.ServerUser("10001")["account"]);
+            Assert.Equal(1, (int)game.ServerUser("10001")["ads2"]);
             string users = Path.Combine(game.DataDir, "server_users.json");
             var server = JObject.Parse(File.ReadAllText(users));
             server["users"]["10001"]["ads2"] = 2;
