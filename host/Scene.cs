@@ -523,7 +523,7 @@ public static class Scene
         return p;
     }
 
-    // A pack's detail; its operator button opens or sends a pack and hides this panel (its parent)
+    // A pack's detail; its operator button, in a container of its own, opens or sends a pack and hides that container
     static PackDetailPanel PackDetail()
     {
         var p = Hidden<PackDetailPanel>("PackDetail");
@@ -533,7 +533,7 @@ public static class Scene
         p.detailState = Go("detailState", t);
         p.tx_money = Txt(p.detailState.transform, "tx_money");
         p.btn_detail = Btn(p.detailState.transform, "btn_detail");
-        var op = Btn(t, "PackOperator", null, false);
+        var op = Btn(Go("Operator", t).transform, "PackOperator", null, false);
         p.pack = op.gameObject.AddComponent<PackOperator>();
         p.pack.btn_click = op;
         p.pack.tx_operatorDesc = Txt(op.transform, "tx_operatorDesc");

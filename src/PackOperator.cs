@@ -23,7 +23,7 @@ public class PackOperator : MonoBehaviour
     public void SetUserInfo(PackItemData data,PackDetailState state)
     {
         Debug.LogError("state : " + state.ToString());
-        gameObject.SetActive(true);
+        SetVisiable(true);
         _data = data;
         // The cap text is fixed and does not depend on allMoney.
         tx_all.text = $"最高10元";

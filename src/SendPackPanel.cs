@@ -138,6 +138,7 @@ public class SendPackPanel : MonoBehaviour
         // back to Normal.
         Example.Instance.DisposeAds();
         Example.Instance.LoadRewardAd((int)RewardAdType.ForPack);
+        gameObject.SetActive(true);
         count++;
         //二次插屏   展现模版广告1-模版插屏
         if (count == 2 && UnityEngine.Random.Range(0f, 2f) <= 1)
@@ -145,7 +146,6 @@ public class SendPackPanel : MonoBehaviour
             Debug.LogError("OpenView：ShowExpressInterstitialAd");
             StartCoroutine(Example.Instance.ShowExpressInterstitialAd());
         }
-        gameObject.SetActive(true);
         OpenPackRandom();
         OnInitPackData();
     }

@@ -17,24 +17,28 @@ public class PackTests
     {
         using (var game = new HostRun())
         {
-            string output = game.Run("tap btn_packChat", "wait 15", "screen", "tap card/btn_open", "screen", "tap PackOperator",
-                "wait 1", "screen", "tap btn_detail", "screen");
+            string output = game.Run("tap btn_packChat", "wait 15", "screen", "tap card/btn_open", "screen", "wait 0.5", "tap PackOperator",
+                "wait 1", "screen", "tap btn_detail", "screen", "tap PackRecords/btn_close", "tap PackDetail/mBtnClose", "tap card/btn_open", "screen");
             // A new pack every 7 to 14 seconds
-            Assert.True(Count(HostRun.Screen(output, 4), "card/tx_packTitle") >= 2);
-            string[] open = HostRun.Screen(output, 3);
+            Assert.True(Count(HostRun.Screen(output, 5), "card/tx_packTitle") >= 2);
+            string[] open = HostRun.Screen(output, 4);
             Assert.Equal("开红包", HostRun.Text(open, "PackOperator/tx_operatorDesc"));
             Assert.Null(HostRun.Text(open, "detailState/tx_money"));
             Assert.Matches(@"\[ad\] show reward video \S+ for user '10001'", output);
+            // The opened pack's detail brings an interstitial
+            Assert.Contains("[ad] show express interstitial ad", output.Substring(output.IndexOf("> tap PackOperator")));
 
             // The server's total, in thousandths of a yuan, is the money shown
             float money = (int)game.ServerUser("10001")["packTotal"] / 1000f;
             Assert.InRange(money, 0.01f, 0.12f);
-            string[] detail = HostRun.Screen(output, 2);
+            string[] detail = HostRun.Screen(output, 3);
             Assert.Equal(money.ToString("F3", Inv) + "元", HostRun.Text(detail, "PackDetail/detailState/tx_money"));
             Assert.Equal("剩余奖金: 10000 元 我的奖金 : " + money.ToString(Inv) + " 元", HostRun.Text(detail, "PackChat/tx_moneyState"));
-            string[] records = HostRun.Screen(output);
+            string[] records = HostRun.Screen(output, 2);
             Assert.Equal(money.ToString("F3", Inv) + "元", HostRun.Text(records, "PackRecords/selfRecord/tx_money"));
             Assert.Equal("player", HostRun.Text(records, "PackRecords/selfRecord/tx_name"));
+            // A pack opened again shows its operator again
+            Assert.Equal("开红包", HostRun.Text(HostRun.Screen(output), "PackOperator/tx_operatorDesc"));
         }
     }
 
