@@ -7,6 +7,7 @@ public class UILimitPackPanel : MonoBehaviour
 {
     private const string UI_LIMIT = "UI_LIMIT";
     int _residueTime = 1000;
+    bool _timeInited;
     public Button btn_close;
     public List<UIPackItem> packs;
     public Text tx_time;
@@ -94,6 +95,12 @@ public class UILimitPackPanel : MonoBehaviour
 
     void RigestTimeUpdate(string time)
     {
+        // The first tick that brings the server's time sets the window, once per start.
+        if (!_timeInited && !string.IsNullOrEmpty(TimerCenter.Time))
+        {
+            _timeInited = true;
+            InitTime();
+        }
         // The countdown shows the value before it is decremented, so reaching zero leaves
         // "00:00:00" on screen as it hides.
         var residueTime = new TimeSpan(0, 0, _residueTime--);

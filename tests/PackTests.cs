@@ -84,7 +84,7 @@ public class PackTests
     {
         using (var game = new HostRun())
         {
-            var commands = new[] { "tap LimitTip/btn_open", "screen" }.Concat(Enumerable.Repeat("tap Pack1", 10))
+            var commands = new[] { "wait 1.5", "tap LimitTip/btn_open", "screen" }.Concat(Enumerable.Repeat("tap Pack1", 10))
                 .Concat(new[] { "screen", "tap Pack1", "screen", "wait 2", "screen" });
             string output = game.Run(commands.ToArray());
             string[] start = HostRun.Screen(output, 4), ready = HostRun.Screen(output, 3), claimed = HostRun.Screen(output, 2);
@@ -105,6 +105,38 @@ public class PackTests
             double gone = TimeSpan.Parse(HostRun.Text(start, "LimitTip/tx_tipTime"), Inv).TotalSeconds
                 - TimeSpan.Parse(HostRun.Text(HostRun.Screen(output), "LimitPack/tx_time").Replace("倒计时", "").Trim(), Inv).TotalSeconds;
             Assert.InRange(gone, 2, 6);
+        }
+    }
+
+    // The gift packs' countdown: four hours on the first launch, then two-hour windows counted from the saved lastDate,
+    // what is left of one or, past it, a fresh one; the time address answers one fixed moment
+    [Theory]
+    [InlineData(null, "04:00:00", true)]
+    [InlineData(30, "01:30:00", false)]
+    [InlineData(180, "02:00:00", true)]
+    public void GiftPackCountdownStartsFromTheSavedWindow(int? minutesAgo, string shown, bool newWindow)
+    {
+        var now = new DateTimeOffset(2030, 1, 2, 8, 0, 0, TimeSpan.Zero);
+        string saved = now.AddMinutes(-(minutesAgo ?? 0)).ToUnixTimeMilliseconds().ToString();
+        using (var game = new HostRun())
+        {
+            game.Afternoon(now);
+            if (minutesAgo != null)
+            {
+                game.Run("wait 1.5");
+                game.Edit("PlayerPrefs.json", o =>
+                {
+                    var limit = JObject.Parse((string)o["LOCAL_LIMIT"]);
+                    limit["lastDate"] = saved;
+                    o["LOCAL_LIMIT"] = limit.ToString();
+                });
+            }
+            string[] screen = HostRun.Screen(game.Run("wait 1.5", "screen"));
+            double left = TimeSpan.Parse(HostRun.Text(screen, "LimitTip/tx_tipTime"), Inv).TotalSeconds;
+            Assert.InRange(left, TimeSpan.Parse(shown, Inv).TotalSeconds - 2, TimeSpan.Parse(shown, Inv).TotalSeconds);
+            var limit = JObject.Parse((string)game.Pref("LOCAL_LIMIT"));
+            Assert.False((bool)limit["hasFour"]);
+            Assert.Equal(newWindow ? now.ToUnixTimeMilliseconds().ToString() : saved, (string)limit["lastDate"]);
         }
     }
 
