@@ -19,7 +19,8 @@ public class NewRedPackPanel : MonoBehaviour
         // 100 is the cash-out threshold, the same figure Visiable counts down from.
         if(MonoSingleton<RegeditDataCenter>.Instance.asset.Golds >= 100)
         {
-
+            Invisiable();
+            MonoSingleton<UIAssetPanel>.Instance.EnterGainPanel();
         }
         else
         {

@@ -235,6 +235,13 @@ public class PackTests
             string[] closed = HostRun.Screen(output);
             Assert.DoesNotContain(closed, l => l.Contains("[web page"));
             Assert.Equal(1, Count(closed, "AssetBar/btn_openGain"));
+
+            // With 100 yuan its button signs in and leads to the cash-out panel, and the panel closes
+            game.SetPrefs(("ASSET_INFO", HostRun.AssetRecord(golds: 100)));
+            string[] gain = HostRun.Screen(game.Run("tap btn_openNewPack", "tap NewRedPack/btn_gain", "wait 1", "screen"));
+            Assert.Equal(0, Count(gain, "NewRedPack/btn_gain"));
+            Assert.Equal(1, Count(gain, "Gain/btn_back"));
+            Assert.Equal("10001", (string)game.Pref("OpenID"));
         }
     }
 
