@@ -235,8 +235,7 @@ public class ConstructionManager : MonoBehaviour
 
     public Tuple<int, string, Sprite> GetNearestBuildInfo(int level)
     {
-        // Past the last unlock point, the last one.
-        var resultLevel = unlockPoints.Find(a => a > level || a == unlockPoints[unlockPoints.Count - 1]);
+        var resultLevel = NextUnlockPoint(level);
 
         // Passing resultLevel - 1 makes GetNearestBuild find resultLevel itself again.
         Sprite vvv = GetNearestBuild(resultLevel - 1);
@@ -258,9 +257,15 @@ public class ConstructionManager : MonoBehaviour
     /// </summary>
     public Sprite CheckBuild(int level)
     {
-        int findindex = unlockPoints.Find(a => a > level || a == unlockPoints[unlockPoints.Count - 1]);
+        int findindex = NextUnlockPoint(level);
         Tuple<int, int, int> unlock = unlockCondition.Find(a => a.Item3 == findindex);
         return GetActivate(unlock.Item1, unlock.Item2).GetComponentInChildren<Image>().sprite;
+    }
+
+    // The first unlock point above level; past the last one, the last one.
+    private int NextUnlockPoint(int level)
+    {
+        return unlockPoints.Find(a => a > level || a == unlockPoints[unlockPoints.Count - 1]);
     }
 
     private GameObject GetActivate(int group, int index)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using Newtonsoft.Json.Linq;
 using Stubs.Servers;
 
@@ -15,7 +14,7 @@ public sealed class HostRun : IDisposable
 {
     public readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     public readonly Dictionary<string, string> Settings = new Dictionary<string, string>();
-    Clock clock;
+    TimeServer clock;
     int offset;
 
     /// <summary>
@@ -151,7 +150,7 @@ public sealed class HostRun : IDisposable
         offset = Enumerable.Range(-12, 27).Where(o => utc.AddHours(o).Hour > 12)
             .OrderBy(o => (utc.AddHours(o).Date == now.Date ? 0 : 100) + Math.Abs((utc.AddHours(o) - now).TotalHours)).First();
         Settings["TZ"] = offset >= 0 ? "Etc/GMT-" + offset : "Etc/GMT+" + -offset;
-        clock = new Clock { Now = () => server ?? DateTimeOffset.UtcNow.AddHours(offset - 8) };
+        clock = new TimeServer { Now = () => server ?? DateTimeOffset.UtcNow.AddHours(offset - 8) };
         Settings["TIME_SERVER_URL"] = clock.Start();
     }
 
@@ -159,17 +158,6 @@ public sealed class HostRun : IDisposable
     /// The runs' local clock.
     /// </summary>
     public DateTime Now => DateTime.UtcNow.AddHours(offset);
-
-    // The time address answering the moment Now gives
-    class Clock : StubHttpServer
-    {
-        public Func<DateTimeOffset> Now;
-
-        protected override (int status, string type, byte[] body)? Handle(HttpListenerRequest request)
-        {
-            return Text(200, "application/json", "{\"data\":{\"t\":\"" + Now().ToUnixTimeMilliseconds() + "\"}}");
-        }
-    }
 
     public void Dispose()
     {

@@ -7,9 +7,12 @@ namespace Stubs.Servers
 {
     public class TimeServer : StubHttpServer
     {
+        /// <summary>The moment it answers: the current one.</summary>
+        public Func<DateTimeOffset> Now = () => DateTimeOffset.UtcNow;
+
         protected override (int status, string type, byte[] body)? Handle(HttpListenerRequest request)
         {
-            return Text(200, "application/json", "{\"data\":{\"t\":\"" + DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + "\"}}");
+            return Text(200, "application/json", "{\"data\":{\"t\":\"" + Now().ToUnixTimeMilliseconds() + "\"}}");
         }
     }
 }
