@@ -95,14 +95,14 @@ public static class Scene
     }
 
     // The buildings of the town: the groups and places of ConstructionManager.unlockCondition; each building's coin
-    // bubble (BuildItem) is named by its id, 1 to 17
+    // bubble (BuildItem) is named by its id, 1 to 18
     static void Town()
     {
         var town = Add<ConstructionManager>(canvas, "Town");
         town.icons = new List<Sprite> { blank };
         town.constructionMap = new List<ConstructionUnit>();
         var items = new List<BuildItem>();
-        int[] groupSizes = { 1, 7, 1, 4, 2, 1, 1 };
+        int[] groupSizes = { 1, 7, 1, 4, 2, 2, 1 };
         for (int g = 1; g <= groupSizes.Length; g++)
         {
             var unit = new ConstructionUnit { id = g, builds = new List<GameObject>() };

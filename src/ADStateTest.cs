@@ -65,7 +65,7 @@ public class ADStateTest : UIBase
     public void OnClickCloseChaPing()
     {
         Debug.Log("OnClickCloseChaPing");
-        MonoSingleton<Example>.Instance.DisposeBannerAd();
+        MonoSingleton<Example>.Instance.DisposeInterstitialAd();
     }
 
     public void OnClickLoadBannerAd()

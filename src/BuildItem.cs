@@ -17,6 +17,7 @@ public class BuildItem : MonoBehaviour
     public float nowMoney = 0;//每个建筑中当前的金币
     public int _buildId;
     public int _orginMaxCanGet;
+    private Tween _popTween;
 
     private void Awake()
     {
@@ -55,8 +56,14 @@ public class BuildItem : MonoBehaviour
     {
         pop.transform.localPosition = begin.localPosition;
         
-        pop.DOLocalMove(end.position, 1f).
+        _popTween = pop.DOLocalMove(end.localPosition, 1f).
             SetLoops(-1, LoopType.Yoyo);
+    }
+
+    // The bob restarts with the next OnEnable.
+    private void OnDisable()
+    {
+        _popTween.Kill();
     }
 
     public void OnClick()

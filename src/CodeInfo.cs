@@ -62,9 +62,16 @@ public class CodeInfo : MonoBehaviour
 
 
         // The returned page is scanned for the first "<img src=" and 12 characters past it are
-        // skipped before the URL is read up to the next double quote; a page without that tag
-        // makes IndexOf return -1 and the offsets go wrong.
-        string start = w.text.Substring(w.text.IndexOf("<img src=") + 12, w.text.Length - (w.text.IndexOf("<img src=") + 12));
+        // skipped before the URL is read up to the next double quote. A failed request, or a page
+        // without that tag or quote, ends the making with no image, as a failed download does.
+        int tag = w.text.IndexOf("<img src=");
+        string start = tag < 0 ? "" : w.text.Substring(tag + 12, w.text.Length - (tag + 12));
+        if (w.error != null || start.IndexOf("\"") < 0)
+        {
+            print(w.error);
+            isCreateFinish = true;
+            yield break;
+        }
         result = start.Substring(0, start.IndexOf("\""));
         print("-->" + result + "----<");
         

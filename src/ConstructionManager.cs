@@ -16,7 +16,7 @@ public class ConstructionManager : MonoBehaviour
 
     /// <summary>
     /// Each entry is (group, index within group, level); group and index are 1-based into
-    /// constructionMap. (6,1) appears twice.
+    /// constructionMap.
     /// </summary>
     public List<Tuple<int, int, int>> unlockCondition = new List<Tuple<int, int, int>>
     {
@@ -36,7 +36,7 @@ public class ConstructionManager : MonoBehaviour
         new Tuple<int, int, int>(5, 1, 126),
         new Tuple<int, int, int>(5, 2, 153),
         new Tuple<int, int, int>(6, 1, 183),
-        new Tuple<int, int, int>(6, 1, 216),
+        new Tuple<int, int, int>(6, 2, 216),
         new Tuple<int, int, int>(7, 1, 252),
     };
 
@@ -132,9 +132,8 @@ public class ConstructionManager : MonoBehaviour
 
     public void PutDownGetAllMoney()
     {
-        // The check is for below zero, so a total of exactly zero still goes through the collect
-        // loop.
-        if (allMoneyCanGet < 0)
+        // With nothing to collect the tip shows and the collect loop is skipped.
+        if (allMoneyCanGet <= 0)
         {
             EventManager.OnTipMessage.BroadCastEvent("没有金币可以收获");
             return;
@@ -221,7 +220,8 @@ public class ConstructionManager : MonoBehaviour
 
         if (unlockPoints.Contains(nowLevel))
         {
-            Sprite vvv = CheckBuild(nowLevel);
+            // CheckBuild looks past the level it is given, so nowLevel - 1 finds nowLevel's own building.
+            Sprite vvv = CheckBuild(nowLevel - 1);
             string name = constructionName[nowLevel];
             return new Tuple<bool, int, string, Sprite>(true, nowLevel, name, vvv);
         }

@@ -26,6 +26,11 @@ public class DiamondVideoPanel : UIBase
         EventManager.OnNextDiamondNeedChange.AddEventHandler(UpdateInfo);
     }
 
+    private void OnDestroy()
+    {
+        EventManager.OnNextDiamondNeedChange.RemoveEventHandler(UpdateInfo);
+    }
+
     /// <summary>
     /// 显示弹窗
     /// </summary>

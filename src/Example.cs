@@ -177,12 +177,17 @@ public class Example : MonoSingleton<Example>
             mExpressFeedad.Dispose();
             mExpressFeedad = null;
         }
+        DisposeInterstitialAd();
+        DisposeBannerAd();
+    }
+
+    public void DisposeInterstitialAd()
+    {
         if (mExpressInterstitialAd != null)
         {
             mExpressInterstitialAd.Dispose();
             mExpressInterstitialAd = null;
         }
-        DisposeBannerAd();
     }
 
     private AdSlot ExpressSlot(string codeId)

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Floating red-packet button. Clicks, and idle cycles before the first click, add to a persisted
-/// count. When it reaches 3 the count resets and the two-reward sprite appears.
+/// count. When it reaches 3 the two-reward sprite appears; the click that gives the video reward
+/// resets the count and brings the normal sprite back.
 /// </summary>
 public class FlyButtonController : MonoSingleton<FlyButtonController>
 {
@@ -71,8 +72,6 @@ public class FlyButtonController : MonoSingleton<FlyButtonController>
             {
                 img_btnImage.sprite = sp_twoReward;
                 img_btnImage.SetNativeSize();
-                m_clickFlyButtonTimes = 0;
-                PlayerPrefs.SetInt("ClickFlyButtonTime", 0);
             }
             else
             {
@@ -103,7 +102,7 @@ public class FlyButtonController : MonoSingleton<FlyButtonController>
         }
         if (m_clickFlyButtonTimes >= 3)
         {
-            img_btnImage.sprite = sp_twoReward;
+            img_btnImage.sprite = sp_normalReward;
             img_btnImage.SetNativeSize();
             m_clickFlyButtonTimes = 0;
             PlayerPrefs.SetInt("ClickFlyButtonTime", 0);

@@ -55,9 +55,9 @@ public class FreeTimeSlot : MonoBehaviour
 
         int minutes = int.Parse(hourNumber[1]);
         int second = int.Parse(hourNumber[2]);
-        // Countdown to the next full hour: 10:45:20 shows 14:40.
+        // Countdown to the next full hour: 10:45:20 shows 14:40, and 10:00:00 shows 60:00.
         TimeSpan time_back = new TimeSpan(1, 0, 0) - new TimeSpan(0, minutes, second);
-        tx_desc.text = $"免费次数+5 {time_back.Minutes.ToString("D2")}:{time_back.Seconds.ToString("D2")} ";
+        tx_desc.text = $"免费次数+5 {((int)time_back.TotalMinutes).ToString("D2")}:{time_back.Seconds.ToString("D2")} ";
 
     }
 

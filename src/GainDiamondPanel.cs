@@ -59,7 +59,7 @@ public class GainDiamondPanel : UIBase
     /// </summary>
     private void OnShow()
     {
-        StartCoroutine(Example.Instance.ShowExpressBannerAd());
+        temp = StartCoroutine(Example.Instance.ShowExpressBannerAd());
     }
 
     /// <summary>

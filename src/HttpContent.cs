@@ -11,8 +11,8 @@ using Newtonsoft.Json;
 public class HttpContent<T> : IHttpContent where T : IObjectToJson
 {
     /// <summary>
-    /// This is the header name, not a media type; the three-argument constructor supplies the
-    /// actual media type.
+    /// This is the header name, not a media type; the constructors supply the actual media type,
+    /// application/json unless one is given.
     /// </summary>
     protected const string DEFAULT_MEDIA_TYPE = "Content-Type";
 
@@ -34,11 +34,11 @@ public class HttpContent<T> : IHttpContent where T : IObjectToJson
 
     /// <summary>
     /// 编码encoding 传入UTF-8
-    /// mediaType  默认为 Content-Type
+    /// mediaType  默认为 application/json
     /// </summary>
     /// <param name="content"></param>
     /// <param name="encoding"></param>
-    protected HttpContent(T content, Encoding encoding) : this(content, encoding, DEFAULT_MEDIA_TYPE)
+    protected HttpContent(T content, Encoding encoding) : this(content, encoding, HTTPTokens.contentType_Value)
     {
 
     }

@@ -60,10 +60,10 @@ public class LevelUpDayTimes : MonoBehaviour
 
     void RigestTimeUpdate(string value)
     {
-        // This shows the value before the decrement. The "mm:ss" format drops hours, so 90 minutes
-        // (5400 seconds) first shows 30:00.
+        // This shows the value before the decrement, in whole minutes and seconds, so 90 minutes
+        // (5400 seconds) first shows 90:00.
         var ts = new System.TimeSpan(0, 0, _residueTime--);
-        var result = ts.ToString("mm\\:ss");
+        var result = ((int)ts.TotalMinutes).ToString("D2") + ts.ToString("\\:ss");
         tx_timeRemain.text = result + "后增加" + levelUpDayStructs[nowRewardIndex].givePoint + "次升级次数";
         // When the count reaches zero, grant the points and load the next step's full duration.
         if (_residueTime <= 0)
@@ -83,9 +83,8 @@ public class LevelUpDayTimes : MonoBehaviour
 
     void ResertOneDay()
     {
-        // If the timer is running, the next tick sees zero and grants step 0's points at once,
-        // then moves to step 1.
-        _residueTime = 0;
+        // Step 0 starts again with its full duration.
+        _residueTime = levelUpDayStructs[0].needMintues * 60;
         nowRewardIndex = 0;
         PlayerPrefs.SetInt("LevelUpTimes_RemainTime", 0);
         PlayerPrefs.SetInt("NowRewardIndex", 0);

@@ -44,6 +44,7 @@ public class Network : MonoSingleton<Network>
             // The callback receives the body already deserialized into T.
             executeAct?.Invoke(JsonTools.ReadObject<T>(msg));//调用事件将数据反序列化以后的数据传递过去
         }
+        webRequest.Dispose();
     }
     public void DownloadImg(string url)
     {

@@ -42,7 +42,7 @@ public class PackDetailPanel : UIBase
     {
         gameObject.SetActive(true);
 
-        StartCoroutine(Example.Instance.ShowExpressBannerAd());
+        temp = StartCoroutine(Example.Instance.ShowExpressBannerAd());
     }
 
     public void OpenPackView(PackItemData data, PackDetailState state)
@@ -66,11 +66,11 @@ public class PackDetailPanel : UIBase
         detailState.SetActive(state == PackDetailState.Detail);
         if (state == PackDetailState.Open)
         {
-            pack.SetUserInfo(data, state);
+            pack.SetUserInfo(_data, state);
         }
         else if (state == PackDetailState.Detail)
         {
-            SetUserInfo(data);
+            SetUserInfo(_data);
             Debug.LogError("PackDetailState.Detail ShowExpressInterstitialAd");
             StartCoroutine(Example.Instance.ShowExpressInterstitialAd());
             
@@ -138,6 +138,11 @@ public class PackDetailPanel : UIBase
         {
             tx_money.text = "来晚了,领完了~";
         }
+    }
+
+    void OnDestroy()
+    {
+        EventManager.OnOpenDetail.RemoveEventHandler(OpenPackView);
     }
 
     void OnDisable()

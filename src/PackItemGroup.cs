@@ -86,7 +86,7 @@ public class PackItemGroup : MonoBehaviour
         if (_data.isGain)
         {
             img_red.sprite = sp_gainPack;
-            img_bg.sprite = sp_unGainBg;
+            img_bg.sprite = sp_gainBg;
         }
         img_head.sprite = _data.head;
         tx_name.text = _data.name;

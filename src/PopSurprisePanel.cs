@@ -18,6 +18,11 @@ public class PopSurprisePanel : MonoBehaviour
         EventManager.OnAgainnStarFill.AddEventHandler(OpenView);
     }
 
+    private void OnDestroy()
+    {
+        EventManager.OnAgainnStarFill.RemoveEventHandler(OpenView);
+    }
+
     private void Start()
     {
         btn_close.onClick.AddListener(()=> { transform.gameObject.SetActive(false); });

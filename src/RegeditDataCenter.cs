@@ -367,9 +367,8 @@ public class Regedit_Asset : Regedit
         get => enengy;
         set
         {
-            // Only an exact value of 50 raises OnEnengyFill. Larger values are capped at 50
-            // without raising it.
-            if (value==50)
+            // Reaching 50 raises OnEnengyFill; larger values are capped at 50 and raise it too.
+            if (value>=50)
             {
                 EventManager.OnEnengyFill.BroadCastEvent(true);
             }

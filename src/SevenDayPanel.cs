@@ -205,9 +205,10 @@ public class SevenDayPanel : UIBase
             EventManager.OnTipMessage.BroadCastEvent("钻石不足,看视频可获得");
             return;
         }
-        UnityEngine.Debug.LogError($"第:{GlobalData.passLoginDayFromFirst + 1}天，前往去提现index:{index}");
+        UnityEngine.Debug.LogError($"第:{nowSelectDay + 1}天，前往去提现index:{index}");
+        // The selected day's tiers were checked above; day toggle n is the player's day n + 1.
         //提现
-        var url = HTTPStr.ClickToGetMoneyWithSevenDayDiamond(MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID, GlobalData.passLoginDayFromFirst + 1, index);
+        var url = HTTPStr.ClickToGetMoneyWithSevenDayDiamond(MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID, nowSelectDay + 1, index);
 
         MonoSingleton<Network>.Instance.Get<PackInfo<GetMoneyWithDiamond>>(url, response =>
         {

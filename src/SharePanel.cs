@@ -60,8 +60,8 @@ public class SharePanel : UIBase
 			yield return new WaitUntil(()=> CodeInfo.Instance.isCreateFinish);
 		}
 
-		// Both files are read from persistentDataPath. The file named by shareImageName goes in as
-		// the thumb argument, and shareImageThName goes in as the image.
+		// Both files are read from persistentDataPath. The file named by shareImageName (the full
+		// picture) goes in as the image argument of WeChatShare_Image, and shareImageThName as the thumb.
 		var thumb = ImageTool.Image2Byte(Path.Combine(Application.persistentDataPath, GlobalData.shareImageName + ".png"));
 		var image = ImageTool.Image2Byte(Path.Combine(Application.persistentDataPath, GlobalData.shareImageThName + ".png"));
 

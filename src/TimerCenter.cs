@@ -107,9 +107,14 @@ public class TimerCenter : MonoSingleton<TimerCenter>
         WWW www = new WWW(url);
         yield return www;
         // Time is set to the digits after the last ':' in the response. It is read as Unix
-        // milliseconds and shifted +8 h; for example 0 ms becomes 1970-01-01 08:00.
+        // milliseconds and shifted +8 h; for example 0 ms becomes 1970-01-01 08:00. A failed
+        // request or an answer without those digits gives no update this second.
         string[] t = www.text.Split(':');
-        long t2 = long.Parse(Time = Regex.Replace(t[t.Length - 1], @"[^\d]*", ""));
+        www.Dispose();
+        if (!long.TryParse(Time = Regex.Replace(t[t.Length - 1], @"[^\d]*", ""), out long t2))
+        {
+            yield break;
+        }
         DateTimeOffset st = DateTimeOffset.FromUnixTimeMilliseconds(t2).AddHours(8);
         string st2 = st.DateTime.ToString();
         StandardTime = st2;

@@ -130,7 +130,7 @@ public class UIBaseChild : MonoBehaviour
         //按钮名称格式：功能:方法名
         string methodName = button.name.Split(':')[1];
         //先查找公有方法，如果获取不到，再查找非公有的实例方法
-        Type type = Type.GetType(GetType().Name);
+        Type type = GetType();
         MethodInfo method = type.GetMethod(methodName);
         if (method == null)
         {

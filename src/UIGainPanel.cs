@@ -260,10 +260,15 @@ public class UIGainPanel : UIBase
 
     /// <summary>
     /// Conditions are checked in order: 7 sign-ins, then 800 passes, then 500 ads, then 200000
-    /// beans (20 yuan); only the first unmet one is shown.
+    /// beans (20 yuan); only the first unmet one is shown. The sign-in event changes them only
+    /// while tier 1 is selected.
     /// </summary>
     void OnChangeSignInStateHandler()
     {
+        if (curSelected != 1)
+        {
+            return;
+        }
         btn_gain.interactable = false;
         if (MonoSingleton<RegeditDataCenter>.Instance.gainState.SignInAmount < 7)
         {

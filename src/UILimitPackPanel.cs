@@ -16,12 +16,13 @@ public class UILimitPackPanel : MonoBehaviour
     public Button btn_open;
 
     /// <summary>
-    /// The open event handler is registered even when the panel hides itself, so it can still be
-    /// reopened later.
+    /// The open event handler and the close button are registered even when the panel hides
+    /// itself, so it can still be reopened and closed later.
     /// </summary>
     void Awake()
     {
         EventManager.OnOpenLimitPack.AddEventHandler(OpenView);
+        btn_close.onClick.AddListener(CloseView);
         if(!CanDisplay())
         {
             tip.gameObject.SetActive(false);
@@ -30,8 +31,12 @@ public class UILimitPackPanel : MonoBehaviour
         }
         btn_open.onClick.AddListener(OpenView);
         MonoSingleton<TimerCenter>.Instance.AddActionToSecondUpdate(UI_LIMIT, RigestTimeUpdate);
-        btn_close.onClick.AddListener(CloseView);
         InitPackInfo();
+    }
+
+    void OnDestroy()
+    {
+        EventManager.OnOpenLimitPack.RemoveEventHandler(OpenView);
     }
     /// <summary>
     /// Returns false on an empty list, so the panel shows only while at least one pack is
@@ -49,7 +54,7 @@ public class UILimitPackPanel : MonoBehaviour
     void InitTime()
     {
         // Elapsed milliseconds are treated as a Unix time, so Hour, Minute and Second give the
-        // time of day of the elapsed span; this wraps after 24 hours.
+        // time of day of the elapsed span; whether two hours have passed is read from the whole span.
         DateTimeOffset? CalculateSecond()
         {
             try
@@ -75,7 +80,7 @@ public class UILimitPackPanel : MonoBehaviour
         var limitTime = CalculateSecond(); if (limitTime == null) return;
         // Once two or more hours have passed, a fresh two-hour window begins. Example: 30 minutes
         // elapsed leaves 5400 seconds.
-        if (limitTime.Value.Hour >= 2)
+        if (limitTime.Value.ToUnixTimeSeconds() >= 2 * 3600)
         {
             _residueTime = 2 * 3600;
             MonoSingleton<RegeditDataCenter>.Instance.limitState.LastDate = TimerCenter.Time;

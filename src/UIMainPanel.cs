@@ -323,16 +323,20 @@ public class UIMainPanel : UIBase
     }
 
     /// <summary>
-    /// Each call creates a new web view object, and _webView keeps only the latest one. The asset
-    /// bar is hidden until CloseWebView shows it again.
+    /// Each call replaces the web view object with a new one. The asset bar is hidden until
+    /// CloseWebView shows it again.
     /// </summary>
     private void EnterWeb(string path)
     {
         GameObject obj = new GameObject("UniWebView");
+        if (_webView != null)
+        {
+            Destroy(_webView);
+        }
         _webView = obj;
         webView = obj.AddComponent<UniWebView>();
         // The view starts 150 pixels from the top.
-        webView.Frame = new Rect(0, 150, Screen.width, Screen.height - 100);
+        webView.Frame = new Rect(0, 150, Screen.width, Screen.height - 150);
         webView.Load(path);
         webView.Show(false, UniWebViewTransitionEdge.Top, 0.4f, null);
         webViewToolBar.gameObject.SetActive(true);

@@ -9,8 +9,7 @@ public class UIRookieHnadMove : MonoBehaviour
 
     private void Start()
     {
-        // Moves to a world position through a local move, so both match only when the parent is at
-        // the origin with no scale or rotation.
-        hand.transform.DOLocalMove(pos.position, 1.0f).SetEase(Ease.Linear).SetLoops(100);
+        // Moves to the world position of pos, wherever the hand's parent is.
+        hand.transform.DOMove(pos.position, 1.0f).SetEase(Ease.Linear).SetLoops(100);
     }
 }

@@ -295,9 +295,9 @@ public class UISlotPanel : MonoBehaviour
                 needResetSlotRate = true;
                 break;
             case AssetType.DoubleBuff:
-                // DoubleBuff compounds into SlotRate instead of paying out, e.g. 1 × 2 × ratio 3 =
-                // 6, and keeps SlotRate so the next paying result uses it.
-                MonoSingleton<RegeditDataCenter>.Instance.asset.SlotRate *= 2 * ratio;
+                // DoubleBuff doubles SlotRate instead of paying out, e.g. 1 × 2 = 2, and keeps
+                // SlotRate so the next paying result uses it.
+                MonoSingleton<RegeditDataCenter>.Instance.asset.SlotRate *= 2;
                 desc = "下一奖励基数*2";
                 break;
             case AssetType.Energy:

@@ -25,6 +25,7 @@ public class UISubPanel : MonoSingleton<UISubPanel>
     private Action _closeEvent;
     public  ItemInfo prevItem;
     public  ItemInfo secondItem;
+    private GlobalTimer.TimerData _closeTimer;
     void Awake()
     {
         EventManager.OpenPopView.AddEventHandler(OpenPopViewHandler);
@@ -34,8 +35,9 @@ public class UISubPanel : MonoSingleton<UISubPanel>
 
     private void OnEnable()
     {
-        // The close button appears only one second after opening; OnDisable hides it again.
-        GlobalTimer.Instance.AddTimer(1, () => 
+        // The close button appears only one second after opening; OnDisable hides it again and
+        // cancels a timer that has not run yet.
+        _closeTimer = GlobalTimer.Instance.AddTimer(1, () => 
         {
             btn_closeView.gameObject.SetActive(true);
         });
@@ -58,9 +60,10 @@ public class UISubPanel : MonoSingleton<UISubPanel>
     private void FillInfo()
     {
         int index = MonoSingleton<RegeditDataCenter>.Instance.asset.CurCustomsPass + 1;
-        // Past question 252 the pop-up keeps its previous text and images.
+        // Past question 252 the pop-up keeps its previous text, and both previews hide.
         if(index > 252)
         {
+            FillInfo2(index);
             return;
         }
         tx_curLv.text = string.Format("第{0}题", index);
@@ -153,6 +156,7 @@ public class UISubPanel : MonoSingleton<UISubPanel>
     private void OnDisable()
     {
         btn_closeView.gameObject.SetActive(false);
+        _closeTimer?.Clear();
         MonoSingleton<Example>.Instance.DisposeBannerAd();
     }
 }

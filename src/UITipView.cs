@@ -21,6 +21,12 @@ public class UITipView : MonoBehaviour
         messageTrans.gameObject.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        EventManager.OnTipMessage.RemoveEventHandler(OnTipMessageHandler);
+        EventManager.OnTipMessageFlutter.RemoveEventHandler(OnTipMessageFlutterHandler);
+    }
+
     public void OnTipMessageHandler(string msg)
     {
         // Cancels the previous hide timer so a new message stays up a full second instead of being

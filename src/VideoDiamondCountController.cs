@@ -67,13 +67,18 @@ public class VideoDiamondCountController : UIBase
         
     }
     /// <summary>
-    /// Writes only the stored defaults; the in-memory counts and labels keep their values until
-    /// they are loaded again.
+    /// Resets the counts to the defaults; the setters store them and refresh the labels.
     /// </summary>
     private void ResetInfo()
     {
-        PlayerPrefs.SetInt("remainClickCountDiamond1", 5);  
-        PlayerPrefs.SetInt("remainClickCountDiamond2", 3);  
+        GlobalData.ClickVideoDiamondcount_1 = 5;
+        GlobalData.ClickVideoDiamondcount_2 = 3;
+    }
+
+    void OnDestroy()
+    {
+        EventManager.OnVideoDiamondCountChange.RemoveEventHandler(UpdateInfo);
+        EventManager.OnPassAtLastOneDay.RemoveEventHandler(ResetInfo);
     }
   
 

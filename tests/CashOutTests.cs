@@ -140,6 +140,13 @@ public class CashOutTests
             Assert.Equal(7000, (int)game.Asset()["goldenBean"]);
             Assert.Equal(new[] { 1, 0, 0 }, game.ServerUser("10001")["taked"][1].ToObject<int[]>());
         }
+        // On day 3 the earlier day picked is the day taken from
+        using (var game = Player(beans: 10000, ads2: 5, daysAgo: 2))
+        {
+            string[] screen = Play(game, "tap mBtnSevenDay", "tap Days/Day1", "tap SevenDay/mBtnClickGetMoney", "wait 1");
+            Assert.Equal("400", HostRun.Text(screen, "SevenDay/mTextNowDiamond"));
+            Assert.Equal(new[] { 1, 0, 0 }, game.ServerUser("10001")["taked"][1].ToObject<int[]>());
+        }
     }
 
     [Fact]
@@ -253,11 +260,12 @@ public class CashOutTests
             Assert.Equal("已经领取过", HostRun.Text(screen, Tip));
             Assert.Equal(3000, (int)game.Asset()["goldenBean"]);
         }
-        // Past the seven days the server has no tiers for today
-        using (var game = Player(beans: 10000, ads2: 50, daysAgo: 8))
+        // All of the day's tiers already taken: the server refuses another
+        var taken = new[] { new int[4], new[] { 1, 1, 1 } }.Concat(Enumerable.Range(0, 6).Select(_ => new int[3]));
+        using (var game = Player(beans: 10000, ads2: 50, daysAgo: 1, user: new { taked = taken }))
         {
             string[] screen = Play(game, "tap mBtnSevenDay", "tap SevenDay/mBtnClickGetMoney");
-            Assert.Contains("Days/Day7 [toggle on]", string.Join("\n", screen));
+            Assert.Contains("Days/Day1 [toggle on]", string.Join("\n", screen));
             Assert.Equal("服务器开小差了", HostRun.Text(screen, Tip));
             Assert.Equal(10000, (int)game.Asset()["goldenBean"]);
             Assert.Equal(0, (int)game.ServerUser("10001")["cost_ads"]);

@@ -103,3 +103,28 @@ public class DiamondWeChatTests
         }
     }
 }
+
+/// <summary>
+/// The daily video counters of a running game.
+/// </summary>
+[Collection("InProcess")]
+public class DiamondRuleTests : InProcessTest
+{
+    [Fact]
+    public void ANewDayRefillsTheDailyVideoCountsOfARunningGame()
+    {
+        var go = new UnityEngine.GameObject("VideoDiamonds");
+        go.SetActive(false);
+        var count = new UnityEngine.GameObject("mTextCount1").AddComponent<UnityEngine.UI.Text>();
+        count.transform.SetParent(go.transform, false);
+        new UnityEngine.GameObject("mTextCount2").AddComponent<UnityEngine.UI.Text>().transform.SetParent(go.transform, false);
+        go.AddComponent<VideoDiamondCountController>();
+        go.SetActive(true);
+        GlobalData.ClickVideoDiamondcount_1 = 0;
+        GlobalData.ClickVideoDiamondcount_2 = 0;
+        EventManager.OnPassAtLastOneDay.BroadCastEvent();
+        Assert.Equal((5, 3), (GlobalData.ClickVideoDiamondcount_1, GlobalData.ClickVideoDiamondcount_2));
+        Assert.Equal("剩余5次", count.text);
+        Assert.Equal(5, UnityEngine.PlayerPrefs.GetInt("remainClickCountDiamond1"));
+    }
+}

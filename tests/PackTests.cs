@@ -178,6 +178,13 @@ public class PackTests
             Assert.InRange((int)game.Asset()["goldenBean"] - videoPack, 100, 120);
             Assert.Equal(0, (int)game.Pref("ClickFlyButtonTime"));
         }
+        // Idle moves count too: two earlier taps and the first idle move (3 s) make the next tap the video pack
+        using (var game = new HostRun())
+        {
+            game.SetPrefs(("ClickFlyButtonTime", 2));
+            string[] screen = HostRun.Screen(game.Run("wait 3.5", "tap btn_HongBao", "screen"));
+            Assert.Contains("Canvas/GainPack/Bean/btn_gain [button]", screen);
+        }
     }
 
     // The envelope after the first right answer pays beans for its first ten openings, cash after; the unlock tip pays 150

@@ -33,10 +33,11 @@ public class QuizTests
         }
     }
 
-    // Late questions: the one before question 153's building, and the last one the table counts; answer is the
-    // right option of the saved pass's question
+    // Late questions: the one before question 153's building, question 216's (group 6's second building), and the
+    // last one the table counts; answer is the right option of the saved pass's question
     [Theory]
     [InlineData(125, 3, "第153题", "Town/Group5/Build5_1")]
+    [InlineData(215, 3, "第252题", "Town/Group6/Build6_2")]
     [InlineData(251, 1, "第252题", "Town/Group7/Build7_1")]
     public void LateRightAnswersOpenTheRewardAndAdvanceThePass(int pass, int answer, string nextBuilding, string unlocked)
     {
@@ -197,6 +198,29 @@ public class QuizRuleTests : InProcessTest
         {
             EventManager.OpenPopView.RemoveEventHandler(onPopUp);
         }
+    }
+
+    [Fact]
+    public void TheNextBuildingsPreviewShowsThatBuildingsPicture()
+    {
+        // Pass 5: question 6 unlocks group 2's second building; the town's groups as the scene has them
+        RegeditDataCenter.Instance.asset.curCustomsPass = 5;
+        var go = new GameObject("Town");
+        go.SetActive(false);
+        var town = go.AddComponent<ConstructionManager>();
+        town.constructionMap = new[] { 1, 7, 1, 4, 2, 2, 1 }.Select((size, g) => new ConstructionUnit
+        {
+            id = g + 1,
+            builds = Enumerable.Range(0, size).Select(i =>
+            {
+                var build = new GameObject("Build").AddComponent<Image>();
+                build.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0, 0));
+                return build.gameObject;
+            }).ToList(),
+        }).ToList();
+        var next = town.GetNearestBuildInfo(false);
+        Assert.Equal((true, 6, "居民楼"), (next.Item1, next.Item2, next.Item3));
+        Assert.Same(town.constructionMap[1].builds[1].GetComponent<Image>().sprite, next.Item4);
     }
 
     static T Panel<T>(string name, params string[] buttons) where T : Component

@@ -39,6 +39,19 @@ public class ShareAdTests
     }
 
     [Fact]
+    public void WithoutTheQrCodeServiceTheShareEndsWithNoPicture()
+    {
+        using (var game = new HostRun())
+        {
+            game.Settings["QRCODE_SERVER_URL"] = "http://127.0.0.1:9/";
+            string output = game.Run("tap mBtnInvite", "wait 1", "tap mBtnShare", "wait 1");
+            Assert.Contains("[Error] 找不到分享的图片:", output);
+            Assert.DoesNotContain("[wechat] share image", output);
+            Assert.DoesNotContain("[Exception]", output);
+        }
+    }
+
+    [Fact]
     public void APlayerInstalledFromAnInviteCreditsTheInviterOnceSignedIn()
     {
         using (var game = new HostRun())
@@ -226,6 +239,13 @@ public class CryptoRuleTests : InProcessTest
         // Without the header there is no content type
         content.Headers.Remove("Content-Type");
         Assert.Equal("", content.GetContentType());
+        // A content that names no media type is JSON too
+        Assert.Equal("application/json; charset=utf-8", new PlainContent(new testPost()).GetContentType());
+    }
+
+    class PlainContent : HttpContent<testPost>
+    {
+        public PlainContent(testPost content) : base(content) { }
     }
 
     [Fact]

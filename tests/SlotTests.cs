@@ -183,6 +183,52 @@ public class SlotRuleTests : InProcessTest
                 }
     }
 
+    static T Child<T>(UnityEngine.GameObject parent, string name) where T : UnityEngine.Component
+    {
+        var child = new UnityEngine.GameObject(name).AddComponent<T>();
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    [Fact]
+    public void ADoubleDoublesTheNextPayoutOnceWhateverTheRate()
+    {
+        var asset = RegeditDataCenter.Instance.asset;
+        asset.SelectRate = 3;
+        var go = new UnityEngine.GameObject("Slot");
+        go.SetActive(false);
+        var panel = go.AddComponent<UISlotPanel>();
+        panel.slot = Child<SlotMachine>(go, "SlotMachine");
+        panel.btn_startSlot = Child<SuperBtn>(go, "btn_startSlot");
+        panel.cg_tip = Child<UnityEngine.CanvasGroup>(go, "cg_tip");
+        panel.img_progress = Child<UnityEngine.UI.Image>(go, "img_progress");
+        foreach (string text in new[] { "tx_rewardDesc", "tx_slotRate", "tx_selectRate", "tx_enengyProgress", "tx_tipDesc" })
+            typeof(UISlotPanel).GetField(text).SetValue(panel, Child<UnityEngine.UI.Text>(go, text));
+        panel.slot.gameObject.SetActive(false);
+        go.SetActive(true);
+        try
+        {
+            // The machine's results: a double, then 2 energy, paid at 2 x the rate 3
+            panel.slot.resultEvent(Tuple.Create(AssetType.DoubleBuff, 2f), TileType.RewardDouble);
+            Assert.Equal(2, asset.SlotRate);
+            panel.slot.resultEvent(Tuple.Create(AssetType.Energy, 2f), TileType.Energy);
+            Assert.Equal(20 + 2 * 6, asset.Enengy);
+            Assert.Equal("12颗能量", panel.tx_rewardDesc.text);
+            Assert.Equal(1, asset.SlotRate);
+        }
+        finally
+        {
+            // The panel's handlers on the game's static events go with it
+            foreach (var (handlers, method) in new (object, string)[] { (EventManager.OnEnengyChanged, "OnEnengyChangeHandler"),
+                (EventManager.OnSelectRateChange, "OnRateChangeHandler"), (EventManager.OnSlotRateChange, "OnSlotRateChangeHandler"),
+                (EventManager.OnSlotForGuide, "OnSlotMachineClick"), (EventManager.OnLimitConditionChange, "OnLimitConditionChangeHandler") })
+            {
+                var remove = handlers.GetType().GetMethod("RemoveEventHandler");
+                remove.Invoke(handlers, new object[] { Delegate.CreateDelegate(remove.GetParameters()[0].ParameterType, panel, method) });
+            }
+        }
+    }
+
     [Fact]
     public void EnergyStopsAtFiftyAndReachingItRaisesTheFillEvent()
     {

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class StartTests
@@ -25,6 +26,34 @@ public class StartTests
             Assert.Null(HostRun.Line(quiz, "Canvas/OpenScreen"));
             Assert.Null(HostRun.Line(quiz, "Guide/firstAsk/tx_hint"));
             Assert.Equal("第1题", HostRun.Text(quiz, "QA/tx_title"));
+        }
+    }
+
+    [Fact]
+    public void TheGuidesSecondStepEndsItForTheNextStarts()
+    {
+        using (var game = new HostRun())
+        {
+            // The first red packet's button leads to the second step
+            string output = game.Run("tap btn_guideQA", "tap Answer1", "wait 2", "tap btn_openPack", "tap PackPanel/btn_gain",
+                "tap Cash/btn_gain", "screen", "tap btn_guideSlot");
+            Assert.Equal("点击领取", HostRun.Text(HostRun.Screen(output), "Guide/slot/tx_hint"));
+            Assert.Equal(1, (int)game.Pref("first"));
+            Assert.DoesNotContain(HostRun.Screen(game.Run("wait 3", "screen")), l => l.StartsWith("Canvas/Guide"));
+        }
+    }
+
+    // A time address that fails every second gives no ticks, and no errors
+    [Fact]
+    public void AStartWithoutTheTimeServerRunsOnQuietly()
+    {
+        using (var game = new HostRun())
+        {
+            game.Afternoon();
+            game.Settings["TIME_SERVER_URL"] = "http://127.0.0.1:9/";
+            string output = game.Run("wait 3", "screen");
+            Assert.DoesNotContain("[Exception]", output);
+            Assert.Equal("10", HostRun.Text(HostRun.Screen(output), "AssetBar/Stars/tx_desc"));
         }
     }
 
@@ -126,5 +155,81 @@ public class RegeditRecordTests : InProcessTest
         Assert.Equal(12, (int)Record(RegeditString.ASSET_INFO)["curCustomsPass"]);
         Assert.True((bool)Record(RegeditString.LOCAL_LIMIT)["jsonList"][0]["isGained"]);
         Assert.Equal(1, (int)Record(RegeditString.LOCAL_LIMIT)["jsonList"][1]["watchVideoCount"]);
+    }
+}
+
+namespace Panels
+{
+    /// <summary>
+    /// A panel declared in a namespace, its button named after its method.
+    /// </summary>
+    public class CountingPanel : UIBase
+    {
+        public int clicks;
+
+        void OnCount()
+        {
+            clicks++;
+        }
+    }
+}
+
+/// <summary>
+/// The scene's wiring: panels bind their buttons by name, and let go of the game's events when the scene goes.
+/// </summary>
+[Collection("InProcess")]
+public class SceneRuleTests : InProcessTest
+{
+    static T Under<T>(GameObject parent, string name) where T : Component
+    {
+        var child = new GameObject(name).AddComponent<T>();
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
+    [Fact]
+    public void APanelsButtonCallsItsMethodInAnyNamespace()
+    {
+        var go = new GameObject("Panel");
+        go.SetActive(false);
+        var button = Under<Button>(go, "mBtnCount:OnCount");
+        var panel = go.AddComponent<Panels.CountingPanel>();
+        go.SetActive(true);
+        button.onClick.Invoke();
+        Assert.Equal(1, panel.clicks);
+        Assert.Same(button, panel._Get<Button>("mBtnCount"));
+    }
+
+    [Fact]
+    public void PanelsOfAnUnloadedSceneNoLongerAnswerTheGameEvents()
+    {
+        var tips = new GameObject("Tips");
+        tips.SetActive(false);
+        var tip = tips.AddComponent<UITipView>();
+        tip.messageTrans = Under<Transform>(tips, "message");
+        tip.tx_msg = Under<Text>(tips, "tx_msg");
+        var surprise = new GameObject("Surprise");
+        surprise.SetActive(false);
+        var pop = surprise.AddComponent<PopSurprisePanel>();
+        pop.tx_starCount = Under<Text>(surprise, "tx_starCount");
+        pop.tx_starDesc = Under<Text>(surprise, "tx_starDesc");
+        var videos = new GameObject("VideoDiamonds");
+        videos.SetActive(false);
+        var count = Under<Text>(videos, "mTextCount1");
+        Under<Text>(videos, "mTextCount2");
+        videos.AddComponent<VideoDiamondCountController>();
+        tips.SetActive(true);
+        surprise.SetActive(true);
+        videos.SetActive(true);
+        surprise.SetActive(false);
+
+        Player.Reset();
+        EventManager.OnTipMessage.BroadCastEvent("later");
+        EventManager.OnAgainnStarFill.BroadCastEvent();
+        GlobalData.ClickVideoDiamondcount_1 = 4;
+        Assert.Equal("", tip.tx_msg.text);
+        Assert.False(surprise.activeSelf);
+        Assert.Equal("", pop.tx_starCount.text);
+        Assert.Equal("", count.text);
     }
 }

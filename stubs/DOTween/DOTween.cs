@@ -174,6 +174,11 @@ namespace DG.Tweening
             return new Tween(target, duration, () => { Vector3 from = target.localPosition; return p => target.localPosition = Lerp(from, endValue, p); });
         }
 
+        public static Tween DOMove(this Transform target, Vector3 endValue, float duration)
+        {
+            return new Tween(target, duration, () => { Vector3 from = target.position; return p => target.position = Lerp(from, endValue, p); });
+        }
+
         public static Tween DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return new Tween(target, duration, () =>
