@@ -115,9 +115,8 @@ public class DiamondRuleTests : InProcessTest
     {
         var go = new UnityEngine.GameObject("VideoDiamonds");
         go.SetActive(false);
-        var count = new UnityEngine.GameObject("mTextCount1").AddComponent<UnityEngine.UI.Text>();
-        count.transform.SetParent(go.transform, false);
-        new UnityEngine.GameObject("mTextCount2").AddComponent<UnityEngine.UI.Text>().transform.SetParent(go.transform, false);
+        var count = Under<UnityEngine.UI.Text>(go, "mTextCount1");
+        Under<UnityEngine.UI.Text>(go, "mTextCount2");
         go.AddComponent<VideoDiamondCountController>();
         go.SetActive(true);
         GlobalData.ClickVideoDiamondcount_1 = 0;

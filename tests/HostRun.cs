@@ -182,6 +182,16 @@ public abstract class InProcessTest : IDisposable
         UnityEngine.PlayerPrefs.Reload();
     }
 
+    /// <summary>
+    /// A new object named name under parent, holding a T.
+    /// </summary>
+    protected static T Under<T>(UnityEngine.GameObject parent, string name) where T : UnityEngine.Component
+    {
+        var child = new UnityEngine.GameObject(name).AddComponent<T>();
+        child.transform.SetParent(parent.transform, false);
+        return child;
+    }
+
     protected static void Frames(int count)
     {
         for (int i = 0; i < count; i++)

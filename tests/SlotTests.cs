@@ -183,13 +183,6 @@ public class SlotRuleTests : InProcessTest
                 }
     }
 
-    static T Child<T>(UnityEngine.GameObject parent, string name) where T : UnityEngine.Component
-    {
-        var child = new UnityEngine.GameObject(name).AddComponent<T>();
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
     [Fact]
     public void ADoubleDoublesTheNextPayoutOnceWhateverTheRate()
     {
@@ -198,12 +191,12 @@ public class SlotRuleTests : InProcessTest
         var go = new UnityEngine.GameObject("Slot");
         go.SetActive(false);
         var panel = go.AddComponent<UISlotPanel>();
-        panel.slot = Child<SlotMachine>(go, "SlotMachine");
-        panel.btn_startSlot = Child<SuperBtn>(go, "btn_startSlot");
-        panel.cg_tip = Child<UnityEngine.CanvasGroup>(go, "cg_tip");
-        panel.img_progress = Child<UnityEngine.UI.Image>(go, "img_progress");
+        panel.slot = Under<SlotMachine>(go, "SlotMachine");
+        panel.btn_startSlot = Under<SuperBtn>(go, "btn_startSlot");
+        panel.cg_tip = Under<UnityEngine.CanvasGroup>(go, "cg_tip");
+        panel.img_progress = Under<UnityEngine.UI.Image>(go, "img_progress");
         foreach (string text in new[] { "tx_rewardDesc", "tx_slotRate", "tx_selectRate", "tx_enengyProgress", "tx_tipDesc" })
-            typeof(UISlotPanel).GetField(text).SetValue(panel, Child<UnityEngine.UI.Text>(go, text));
+            typeof(UISlotPanel).GetField(text).SetValue(panel, Under<UnityEngine.UI.Text>(go, text));
         panel.slot.gameObject.SetActive(false);
         go.SetActive(true);
         try

@@ -180,13 +180,6 @@ namespace Panels
 [Collection("InProcess")]
 public class SceneRuleTests : InProcessTest
 {
-    static T Under<T>(GameObject parent, string name) where T : Component
-    {
-        var child = new GameObject(name).AddComponent<T>();
-        child.transform.SetParent(parent.transform, false);
-        return child;
-    }
-
     [Fact]
     public void APanelsButtonCallsItsMethodInAnyNamespace()
     {
