@@ -227,11 +227,7 @@ public class QuizRuleTests : InProcessTest
     {
         var panel = new GameObject(name).AddComponent<T>();
         foreach (string button in buttons)
-        {
-            var b = new GameObject(button).AddComponent<Button>();
-            b.transform.SetParent(panel.transform, false);
-            typeof(T).GetField(button).SetValue(panel, b);
-        }
+            typeof(T).GetField(button).SetValue(panel, Under<Button>(panel.gameObject, button));
         return panel;
     }
 
