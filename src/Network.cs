@@ -51,13 +51,21 @@ public class Network : MonoSingleton<Network>
         StartCoroutine(DownloadImage(url));
     }
     /// <summary>
-    /// Each call overwrites headImage.png in persistentDataPath, then builds the sprite.
+    /// Each successful call overwrites headImage.png in persistentDataPath, then builds the sprite.
     /// </summary>
     IEnumerator DownloadImage(string url)
     {
         WWW www = new WWW(url);
         yield return www;
+        // A failed download keeps the saved avatar and leaves the finish flag down.
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log(www.error);
+            www.Dispose();
+            yield break;
+        }
         Texture2D t2d = www.texture;
+        www.Dispose();
         byte[] bytes = t2d.EncodeToPNG();
         File.WriteAllBytes(Application.persistentDataPath + "/headImage.png", bytes);
         Debug.Log("保存头像到手机存储:" + url);

@@ -193,10 +193,10 @@ public class UIPackItem : MonoBehaviour
                     break;
             }
 
-            // This runs inside the loop, so the tip and gain flag repeat for every reward entry.
-            EventManager.OnTipMessage.BroadCastEvent("领取成功");
+            // The gain flag is set for every reward entry; the tip shows once, after the loop.
             RegeditDataCenter.Instance.limitState.jsonList[_data.id - 1].SetGainState(true);
         }
+        EventManager.OnTipMessage.BroadCastEvent("领取成功");
     }
 
 }

@@ -95,7 +95,9 @@ public class UIRookieGuide : MonoBehaviour
     public static void HandMoveing(Transform hand, Transform origin, Transform target)
     {
         // Moves to the target and back 100 times, about 200 seconds in all. The origin parameter
-        // is not read.
+        // is not read. A tween still running on the hand is completed first, which puts the hand
+        // back where it began, so a second call does not start a rival tween.
+        hand.DOKill(true);
         hand.DOLocalMove(target.localPosition, 1.0f).SetLoops(100, LoopType.Yoyo).SetEase(Ease.Linear);
 
     }

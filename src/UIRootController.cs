@@ -47,6 +47,12 @@ public class UIRootController : MonoBehaviour
         EventManager.OnChangeGainPanelMotionHandler.AddEventHandler(OnChangeGainPanelMotionHandler);
         EventManager.OnAssetLackTip.AddEventHandler(OnAssetLackTipHandler);
     }
+    private void OnDestroy()
+    {
+        EventManager.OnChangeMotionHandler.RemoveEventHandler(OnChangeMotionHandler);
+        EventManager.OnChangeGainPanelMotionHandler.RemoveEventHandler(OnChangeGainPanelMotionHandler);
+        EventManager.OnAssetLackTip.RemoveEventHandler(OnAssetLackTipHandler);
+    }
     private void Start()
     {
         // Each registered object is toggled on and then off, so its Awake runs and its event

@@ -23,7 +23,7 @@ namespace DG.Tweening
     /// </summary>
     public class Tween
     {
-        readonly UnityEngine.Object target;
+        internal readonly UnityEngine.Object target;
         readonly float duration;
         readonly Func<Action<float>> startup;
         internal readonly int createdFrame;
@@ -144,6 +144,19 @@ namespace DG.Tweening
             }
         }
 
+        // Kills the live tweens of a target; complete first puts each at its end. Returns how many.
+        internal static int Kill(UnityEngine.Object target, bool complete)
+        {
+            int count = 0;
+            foreach (Tween t in tweens.ToArray())
+            {
+                if (t.killed || !ReferenceEquals(t.target, target)) continue;
+                t.Kill(complete);
+                count++;
+            }
+            return count;
+        }
+
         public static Tween To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return new Tween(null, duration, () => { float from = getter(); return p => setter(from + (endValue - from) * p); });
@@ -158,6 +171,11 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         static Vector3 Lerp(Vector3 from, Vector3 to, float p) { return from + (to - from) * p; }
+
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target, complete);
+        }
 
         public static Tween DOScale(this Transform target, float endValue, float duration)
         {
