@@ -144,17 +144,11 @@ namespace DG.Tweening
             }
         }
 
-        // Kills the live tweens of a target; complete first puts each at its end. Returns how many.
-        internal static int Kill(UnityEngine.Object target, bool complete)
+        // Kills the tweens of a target; complete first puts each at its end.
+        internal static void Kill(UnityEngine.Object target, bool complete)
         {
-            int count = 0;
             foreach (Tween t in tweens.ToArray())
-            {
-                if (t.killed || !ReferenceEquals(t.target, target)) continue;
-                t.Kill(complete);
-                count++;
-            }
-            return count;
+                if (ReferenceEquals(t.target, target)) t.Kill(complete);
         }
 
         public static Tween To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
@@ -172,9 +166,9 @@ namespace DG.Tweening
     {
         static Vector3 Lerp(Vector3 from, Vector3 to, float p) { return from + (to - from) * p; }
 
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target, bool complete = false)
         {
-            return DOTween.Kill(target, complete);
+            DOTween.Kill(target, complete);
         }
 
         public static Tween DOScale(this Transform target, float endValue, float duration)
