@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// The red-packet channel (job 11), the gift packs (job 12) and the main screen's bonuses (job 13), played through the host.
+/// The red-packet channel, the gift packs and the main screen's bonuses, played through the host.
 /// </summary>
 public class PackTests
 {

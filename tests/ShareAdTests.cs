@@ -12,8 +12,8 @@ using Stubs.Servers;
 using Xunit;
 
 /// <summary>
-/// The invite share and the inviter's credit (job 15), the ads (16, 18), analytics (19) and ExampleTest's requests (20),
-/// played through the host.
+/// The invite share and the inviter's credit, the ads, the interstitial after a long idle time, analytics and
+/// ExampleTest's requests, played through the host.
 /// </summary>
 public class ShareAdTests
 {

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// Job 4, the slot machine, played through the host.
+/// The slot machine, played through the host.
 /// </summary>
 public class SlotTests
 {

@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using Xunit;
 
 /// <summary>
-/// Jobs 5 and 6, the town and its upgrades, played through the host. Pass 2 unlocks building 2 (Build2_1), whose
+/// The town and its upgrades, played through the host. Pass 2 unlocks building 2 (Build2_1), whose
 /// coin bubble is named 2: it fills by 2 a second up to 100, shows from 50, and holds 400 a day.
 /// </summary>
 public class TownTests
