@@ -67,7 +67,7 @@ public class DialPanel : MonoBehaviour
     {
         // Example: an offset of 100 gives slot 2, the 5-value BigRedPack.
         int pos = (int)angle / 45;
-        Tuple<TileType, int> result = rewards[(int)pos];
+        Tuple<TileType, int> result = rewards[pos];
         switch (result.Item1)
         {
             case TileType.BigRedPack:

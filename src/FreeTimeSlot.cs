@@ -37,7 +37,7 @@ public class FreeTimeSlot : MonoBehaviour
 
         string[] hourNumber = hourTime.Split(':');
 
-        int todayHour = (int)RegeditDataCenter.Instance.localTime.TodayHoursRecord;
+        int todayHour = RegeditDataCenter.Instance.localTime.TodayHoursRecord;
 
         int currentHour = int.Parse(hourNumber[0]);
         // A stored hour of -1, or one later than now, resets the record to 0.

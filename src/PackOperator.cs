@@ -100,8 +100,8 @@ public class PackOperator : MonoBehaviour
                     _data.isGain = true;
                     // The server sends amounts in thousandths; e.g. v = 250 becomes 0.25 and total
                     // = 12500 becomes 12.5.
-                    var f = (float)x.data.v / 1000f;
-                    var j = (float)x.data.total / 1000f;
+                    var f = x.data.v / 1000f;
+                    var j = x.data.total / 1000f;
                     _data.selfMoney = f;
                     MonoSingleton<RegeditDataCenter>.Instance.weChat.curMoney = j;
                     EventManager.OnPackValueChange.BroadCastEvent();

@@ -347,7 +347,7 @@ public class UISlotPanel : MonoBehaviour
 
         tx_enengyProgress.text = value + "/" + ENENGY_MAX;
         // e.g. 25 energy gives 25/50 = 0.5 fill.
-        img_progress.fillAmount = (float)value * 1.0f / ENENGY_MAX;
+        img_progress.fillAmount = (float)value / ENENGY_MAX;
         CheckEnengyIsEnough();
     }
 

@@ -141,7 +141,7 @@ public class UISubPanel : MonoSingleton<UISubPanel>
         var begin = 6.52f;
         // Integer division steps every ten questions, e.g. question 35 gives 3 × 0.03 = 0.09, so
         // 6.52 − 0.09 = 6.43.
-        var mutiple = (int)(index / 10) * 0.03f;
+        var mutiple = index / 10 * 0.03f;
 
 
         return begin - mutiple;
