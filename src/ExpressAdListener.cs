@@ -34,8 +34,7 @@ public sealed class ExpressAdListener : IExpressAdListener
         // Only the first ad is kept. An empty list leaves the current slot as it was, and a null
         // list throws here.
         IEnumerator<ExpressAd> enumerator = ads.GetEnumerator();
-        bool hasNext = enumerator.MoveNext();
-        if (hasNext)
+        if (enumerator.MoveNext())
         {
             switch (type)
             {

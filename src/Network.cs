@@ -70,8 +70,7 @@ public class Network : MonoSingleton<Network>
         File.WriteAllBytes(Application.persistentDataPath + "/headImage.png", bytes);
         Debug.Log("保存头像到手机存储:" + url);
         // Pivot (0,0) puts the sprite's origin at its bottom-left corner.
-        Sprite texture = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), new Vector2(0, 0));
-        weChat = texture;
+        weChat = Sprite.Create(t2d, new Rect(0, 0, t2d.width, t2d.height), new Vector2(0, 0));
         // The flag is raised only after the sprite is assigned, so a reader polling it can use
         // weChat at once.
         downLoadHeadImageFinish = true;

@@ -88,7 +88,6 @@ public class PackOperator : MonoBehaviour
     void  PlayVideo()
     {
 
-        var openId = MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID;
         Example.Instance.onRewardVideoComplete = null;
         Example.Instance.onRewardVideoComplete = delegate ()
         {
@@ -100,10 +99,8 @@ public class PackOperator : MonoBehaviour
                     _data.isGain = true;
                     // The server sends amounts in thousandths; e.g. v = 250 becomes 0.25 and total
                     // = 12500 becomes 12.5.
-                    var f = x.data.v / 1000f;
-                    var j = x.data.total / 1000f;
-                    _data.selfMoney = f;
-                    MonoSingleton<RegeditDataCenter>.Instance.weChat.curMoney = j;
+                    _data.selfMoney = x.data.v / 1000f;
+                    MonoSingleton<RegeditDataCenter>.Instance.weChat.curMoney = x.data.total / 1000f;
                     EventManager.OnPackValueChange.BroadCastEvent();
                     EventManager.OnOpenDetail.BroadCastEvent(_data, PackDetailState.Detail);
                 }

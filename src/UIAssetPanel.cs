@@ -23,17 +23,10 @@ public class UIAssetPanel : MonoSingleton<UIAssetPanel> {
 
     private void Start()
     {
-        float gold = RegeditDataCenter.Instance.asset.Golds;
-        this.gold.SetDesc(gold.ToString("F3"));
-
-        int star = RegeditDataCenter.Instance.asset.Star;
-        this.star.SetDesc(star.ToString());
-
-        int enegy = RegeditDataCenter.Instance.asset.Enengy;
-        this.enengy.SetDesc(enegy.ToString());
-
-        int goldenBean = RegeditDataCenter.Instance.asset.GoldenBean;
-        this.goldenBean.SetDesc(goldenBean.ToString());
+        gold.SetDesc(RegeditDataCenter.Instance.asset.Golds.ToString("F3"));
+        star.SetDesc(RegeditDataCenter.Instance.asset.Star.ToString());
+        enengy.SetDesc(RegeditDataCenter.Instance.asset.Enengy.ToString());
+        goldenBean.SetDesc(RegeditDataCenter.Instance.asset.GoldenBean.ToString());
 
         // 10000 beans make one yuan, e.g. 12345 beans show "￥1.235元".
         tx_TrueMoney.text = "￥" + ((RegeditDataCenter.Instance.asset.GoldenBean*1f / 10000)).ToString("F3") + "元";
@@ -114,8 +107,7 @@ public class UIAssetPanel : MonoSingleton<UIAssetPanel> {
             DOTween.To(() => curValue, (x) => temp = x, value, 1).
             OnUpdate (() =>
             {
-                string ti = temp.ToString("F3");
-                gold.SetDesc(ti);
+                gold.SetDesc(temp.ToString("F3"));
             });
         }, false);
     }
@@ -142,8 +134,7 @@ public class UIAssetPanel : MonoSingleton<UIAssetPanel> {
             DOTween.To(() => curValue, (x) => temp = x, value, 1).OnUpdate(() =>
             {
                 // Truncates to whole beans while tweening.
-                string ti = ((int)temp).ToString();
-                goldenBean.SetDesc(ti);
+                goldenBean.SetDesc(((int)temp).ToString());
             })
             .OnComplete(()=> {
                 // The money text is recomputed from the stored balance only after the tween ends,

@@ -147,9 +147,6 @@ public class UISlotPanel : MonoBehaviour
             return false;
         }
 
-        bool canUse = SlotMachine.CanTouch;
-
-
         return SlotMachine.CanTouch;
     }
 
@@ -337,7 +334,6 @@ public class UISlotPanel : MonoBehaviour
         var value = MonoSingleton<RegeditDataCenter>.Instance.asset.SlotRate;
         var strSlotRate =value == 1 ? "" : ((int)value).ToString();
         tx_slotRate.text = value == 1 ? "" : "倍数x" + strSlotRate;
-        var strRatio = ((int)MonoSingleton<RegeditDataCenter>.Instance.asset.SelectRate).ToString();
         OnEnengyChangeHandler(MonoSingleton<RegeditDataCenter>.Instance.asset.Enengy);
         OnRateChangeHandler(MonoSingleton<RegeditDataCenter>.Instance.asset.SelectRate);
     }

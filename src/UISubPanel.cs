@@ -131,7 +131,6 @@ public class UISubPanel : MonoSingleton<UISubPanel>
         var ratio = (1f * MonoSingleton<RegeditDataCenter>.Instance.asset.CurCustomsPass) / (itemInfo.Item2);
         img_bar.fillAmount = ratio;
 
-        var gold = MonoSingleton<RegeditDataCenter>.Instance.asset.Golds;
         CalculateText();
     }
 
