@@ -12,7 +12,7 @@ public class DiamondVideoPanel : UIBase
     private readonly string mGOContent = "mGOContent";
     private readonly string mTextNextDiamond = "mTextNextDiamond";
 
-    private Coroutine temp;
+    private Coroutine bannerCoroutine;
 
     public GainDiamondPanel gainDiamondPanel;
 
@@ -129,9 +129,9 @@ public class DiamondVideoPanel : UIBase
         // 100 is only the count shown on the follow-up panel.
         gainDiamondPanel.ShowPanel(100);
 
-        if (temp != null)
+        if (bannerCoroutine != null)
         {
-            StopCoroutine(temp);
+            StopCoroutine(bannerCoroutine);
         }
         _Get<GameObject>(mGOContent).SetActive(false);
         _Get<GameObject>("mGOMask").gameObject.SetActive(false);
@@ -142,9 +142,9 @@ public class DiamondVideoPanel : UIBase
     /// </summary>
     private void Close()
     {
-        if (temp != null)
+        if (bannerCoroutine != null)
         {
-            StopCoroutine(temp);
+            StopCoroutine(bannerCoroutine);
         }
         // 清理banner
         Example.Instance.DisposeBannerAd();

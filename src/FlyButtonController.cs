@@ -97,7 +97,7 @@ public class FlyButtonController : MonoSingleton<FlyButtonController>
         }
         else
         {
-            PlayVideo_GetEnegy();
+            PlayVideo_GetGoldenBean();
             Debug.Log("看视频后再给钱");
         }
         if (m_clickFlyButtonTimes >= 3)
@@ -118,7 +118,7 @@ public class FlyButtonController : MonoSingleton<FlyButtonController>
         timer = 35;
     }
 
-    private void PlayVideo_GetEnegy()
+    private void PlayVideo_GetGoldenBean()
     {
         EventManager.OnPopQAPanel.BroadCastEvent(QAPopState.PopDoublePack, UnityEngine.Random.Range(80, 161));
     }

@@ -15,7 +15,7 @@ public class GainDiamondPanel : UIBase
         EventManager.OnNextDiamondNeedChange.AddEventHandler(UpdateInfo);
     }
 
-    private Coroutine temp;
+    private Coroutine bannerCoroutine;
     readonly string mTextNextDiamond = "mTextNextDiamond";
     readonly string mGOContent = "mGOContent";
     readonly string mTextDiamondGet = "mTextDiamondGet";
@@ -59,7 +59,7 @@ public class GainDiamondPanel : UIBase
     /// </summary>
     private void OnShow()
     {
-        temp = StartCoroutine(Example.Instance.ShowExpressBannerAd());
+        bannerCoroutine = StartCoroutine(Example.Instance.ShowExpressBannerAd());
     }
 
     /// <summary>
@@ -67,9 +67,9 @@ public class GainDiamondPanel : UIBase
     /// </summary>
     private void Close()
     {
-        if (temp != null)
+        if (bannerCoroutine != null)
         {
-            StopCoroutine(temp);
+            StopCoroutine(bannerCoroutine);
         }
         // 清理banner
         Example.Instance.DisposeBannerAd();

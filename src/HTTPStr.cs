@@ -9,7 +9,7 @@ public class HTTPStr
     /// Every URL below is this base plus a formatted path; for example GetMoneyURL("abc") gives the
     /// base followed by "red/take/uid/abc/".
     /// </summary>
-    private static string baseCnt => Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:8303/";//测试专用服务器
+    private static string baseURL => Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:8303/";//测试专用服务器
     //...................................微信登录服务器接口...........................
     //微信code码登录Url
     private const string WeChatFirstLogin = "Role/codeLogin/pf/weixin/code/{0}/";
@@ -39,43 +39,43 @@ public class HTTPStr
     //获取微信登录的url
     public static string GetFirstLoginURL(string uid)
     {
-        return baseCnt + string.Format(WeChatFirstLogin, uid);
+        return baseURL + string.Format(WeChatFirstLogin, uid);
     }
     //把uid发送到服务器端 
     public static string GetUserInfo(string uid)
     {
-        return baseCnt + string.Format(WeChatGainInfo, uid);
+        return baseURL + string.Format(WeChatGainInfo, uid);
     }
     //进行加速
     public static string GetPackUpdateURL(string uid)
     {
-        return baseCnt + string.Format(packUpdate, uid);
+        return baseURL + string.Format(packUpdate, uid);
     }
     //获取钞票url
     public static string GetMoneyURL(string uid)
     {
-        return baseCnt + string.Format(getMoney, uid);
+        return baseURL + string.Format(getMoney, uid);
     }
 
     //检查两日奖励
     public static string GetTwoDayCheck(string uid)
     {
-        return baseCnt + string.Format(checkTwoDay, uid);
+        return baseURL + string.Format(checkTwoDay, uid);
     }
     //第一天奖励接口
     public static string GetTwoDayReward(string uid)
     {
-        return baseCnt + string.Format(gainFirstRewarad, uid);
+        return baseURL + string.Format(gainFirstRewarad, uid);
     }
     //视频总数接口
     public static string GetSeeVideoCout(string uid)
     {
-        return baseCnt + string.Format(seeVideoCout, uid);
+        return baseURL + string.Format(seeVideoCout, uid);
     }
     //金钻摁键层级
     public static string ClickToGetMoneyWithDiamond(string uid, int diamondState)
     {
-        return baseCnt + string.Format(clickToGetMoney, uid, diamondState);
+        return baseURL + string.Format(clickToGetMoney, uid, diamondState);
     }
 
 
@@ -84,20 +84,20 @@ public class HTTPStr
     /// </summary>
     public static string ClickToGetMoneyWithSevenDayDiamond(string uid, int day, int diamondState)
     {
-        return baseCnt + string.Format(clickToGetMoneyWithDay, uid, day, diamondState);
+        return baseURL + string.Format(clickToGetMoneyWithDay, uid, day, diamondState);
     }
     //安装使用
     public static string CheckIntallApkUserIDToGetDiamond(string oldUid, string myUid)
     {
         // oldUid goes into the uid segment and myUid into the myUid segment; swapping them changes
         // which user the server credits.
-        return baseCnt + string.Format(installCheckGetDiamond, oldUid, myUid);
+        return baseURL + string.Format(installCheckGetDiamond, oldUid, myUid);
     }
     //金猪换钻数目
     public static string FadePigDiamondCost(string uid,int num)
     {
         // num is written as a plain integer, so a negative value goes into the path as "-n".
-        return baseCnt + string.Format(spendGlodPigDiamond, uid,num);
+        return baseURL + string.Format(spendGlodPigDiamond, uid,num);
     }
 
     public const string justTestWeiXinId = "TEST_OPENID_PLACEHOLDER";//测试微信账号临时 ID唯一

@@ -11,10 +11,10 @@ using Newtonsoft.Json;
 public class HttpContent<T> : IHttpContent where T : IObjectToJson
 {
     /// <summary>
-    /// This is the header name, not a media type; the constructors supply the actual media type,
-    /// application/json unless one is given.
+    /// The header's name; the constructors supply its media type, application/json unless one is
+    /// given.
     /// </summary>
-    protected const string DEFAULT_MEDIA_TYPE = "Content-Type";
+    protected const string CONTENT_TYPE_KEY = "Content-Type";
 
 
     protected readonly byte[] _content;
@@ -54,7 +54,7 @@ public class HttpContent<T> : IHttpContent where T : IObjectToJson
         // Headers must exist before ContentSerialize, because overrides add headers while
         // serializing. With UTF8 and application/json the value is "application/json;
         // charset=utf-8".
-        Headers = new Dictionary<string, string> { { DEFAULT_MEDIA_TYPE, mediaType + "; charset=" + encoding.WebName } };
+        Headers = new Dictionary<string, string> { { CONTENT_TYPE_KEY, mediaType + "; charset=" + encoding.WebName } };
         // This is a virtual call from the constructor, so an override runs before the subclass
         // constructor body and must not rely on subclass fields.
         _content = ContentSerialize(encoding, content);
@@ -97,7 +97,7 @@ public class HttpContent<T> : IHttpContent where T : IObjectToJson
     public virtual string GetContentType()
     {
         // If the header has been removed, this returns an empty string.
-        return Headers.ContainsKey(DEFAULT_MEDIA_TYPE) ? Headers[DEFAULT_MEDIA_TYPE] : string.Empty;
+        return Headers.ContainsKey(CONTENT_TYPE_KEY) ? Headers[CONTENT_TYPE_KEY] : string.Empty;
     }
     /// <summary>
     /// 将数据转为数据流

@@ -15,7 +15,7 @@ public class PackDetailPanel : UIBase
     public PackOperator pack;
     PackItemData _data;
 
-    Coroutine temp;
+    Coroutine bannerCoroutine;
     private void Awake()
     {
         base.Awake();
@@ -42,7 +42,7 @@ public class PackDetailPanel : UIBase
     {
         gameObject.SetActive(true);
 
-        temp = StartCoroutine(Example.Instance.ShowExpressBannerAd());
+        bannerCoroutine = StartCoroutine(Example.Instance.ShowExpressBannerAd());
     }
 
     public void OpenPackView(PackItemData data, PackDetailState state)
@@ -119,19 +119,19 @@ public class PackDetailPanel : UIBase
     /// For the player's own envelope only the avatar and name are set; tx_money keeps whatever text
     /// it had.
     /// </summary>
-    public void SetUserInfo(PackItemData _data)
+    public void SetUserInfo(PackItemData data)
     {
-        if (_data.isSelf)
+        if (data.isSelf)
         {
             SetSelfInfo();
             return;
         }
-        SetUserInfo(_data.index);
+        SetUserInfo(data.index);
 
         // selfMoney is shown to three decimals, e.g. 0.1 displays as "0.100元".
-        if (_data.isGain)
+        if (data.isGain)
         {
-            tx_money.text = _data.selfMoney.ToString("F3") + $"元";
+            tx_money.text = data.selfMoney.ToString("F3") + $"元";
             
         }
         else
@@ -147,9 +147,9 @@ public class PackDetailPanel : UIBase
 
     void OnDisable()
     {
-        if (temp != null)
+        if (bannerCoroutine != null)
         {
-            StopCoroutine(temp);
+            StopCoroutine(bannerCoroutine);
         }
         
         // Pairs with the banner requested in OnShow, so it is disposed on every disable.

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 public class UIPackItem : MonoBehaviour
 {
     LimitPackData _data;
-    public bool canLock
+    public bool isLocked
     {
         get
         {
@@ -77,13 +77,13 @@ public class UIPackItem : MonoBehaviour
     {
         _data = data;
 
-        unlockConditino.gameObject.SetActive(canLock);
-        tx_btnState.gameObject.SetActive(!canLock);
+        unlockConditino.gameObject.SetActive(isLocked);
+        tx_btnState.gameObject.SetActive(!isLocked);
         // The button stays disabled while the pack is locked, and also once the reward has been
         // collected.
         btn_click.enabled = false;
         //锁
-        if (!canLock)
+        if (!isLocked)
         {
             btn_click.enabled = true;
             if (canGain && !isGeined)

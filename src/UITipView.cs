@@ -11,7 +11,7 @@ public class UITipView : MonoBehaviour
     public Text tx_msg;
     public GameObject flut;
     public Transform target;
-    private GlobalTimer.TimerData data;
+    private GlobalTimer.TimerData hideTimer;
     
 
     void Awake()
@@ -31,14 +31,14 @@ public class UITipView : MonoBehaviour
     {
         // Cancels the previous hide timer so a new message stays up a full second instead of being
         // hidden early.
-        if (data != null)
+        if (hideTimer != null)
         {
-            data.Clear();
+            hideTimer.Clear();
         }
 
         tx_msg.text = msg;
         messageTrans.gameObject.SetActive(true);
-        data = GlobalTimer.Instance.AddTimer(1, () =>
+        hideTimer = GlobalTimer.Instance.AddTimer(1, () =>
         {
             messageTrans.gameObject.SetActive(false);
         });
