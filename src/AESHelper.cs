@@ -53,12 +53,12 @@ public class AESHelper
             byte[] bytes = Encoding.ASCII.GetBytes(input);
             byte[] hash = md5.ComputeHash(bytes);
 
-            StringBuilder n = new StringBuilder();
+            StringBuilder hex = new StringBuilder();
             for (int i = 0; i < hash.Length; i++)
             {
-                n.Append(hash[i].ToString("X2"));
+                hex.Append(hash[i].ToString("X2"));
             }
-            return n.ToString();
+            return hex.ToString();
         }
     }
 
@@ -102,8 +102,8 @@ public class AESHelper
         // The IV is not padded, so it must encode to 16 bytes to match the 128-bit block.
         aes.IV = Encoding.UTF8.GetBytes(iv);//使用指定偏移量
         ICryptoTransform transform = aes.CreateEncryptor();//开启加密
-        byte[] v = Encoding.UTF8.GetBytes(text);//获取要加密的字符
-        return Convert.ToBase64String(transform.TransformFinalBlock(v, 0, v.Length));
+        byte[] plainBytes = Encoding.UTF8.GetBytes(text);//获取要加密的字符
+        return Convert.ToBase64String(transform.TransformFinalBlock(plainBytes, 0, plainBytes.Length));
     }
 
     /// <summary>
@@ -135,8 +135,8 @@ public class AESHelper
         aes.Key = array;
         aes.IV = Encoding.UTF8.GetBytes(iv);
         ICryptoTransform transform = aes.CreateDecryptor();
-        byte[] c = transform.TransformFinalBlock(Encrypted, 0, Encrypted.Length);
-        return Encoding.UTF8.GetString(c);
+        byte[] decrypted = transform.TransformFinalBlock(Encrypted, 0, Encrypted.Length);
+        return Encoding.UTF8.GetString(decrypted);
     }
 
 }

@@ -152,12 +152,12 @@ public class AudioPlayManager : MonoBehaviour
 
     private void CreateAudioLayout(string layoutName, AudioSource audio)
     {
-        GameObject CacheObject = new GameObject(layoutName);
+        GameObject layoutObject = new GameObject(layoutName);
 
-        audio = CacheObject.AddComponent<AudioSource>();
+        audio = layoutObject.AddComponent<AudioSource>();
         audio.playOnAwake = false;
         audio.loop = false;
 
-        CacheObject.transform.SetParent(this.transform);
+        layoutObject.transform.SetParent(this.transform);
     }
 }

@@ -75,20 +75,20 @@ public class BuildItem : MonoBehaviour
         else
         {
             // Fractions are dropped. Example: nowMoney 7.6 and left 5 gives 5, leaving 0.
-            int eaGet = (int)nowMoney;
+            int gainMoney = (int)nowMoney;
 
-            if (buildMoneyLeft <= eaGet)
+            if (buildMoneyLeft <= gainMoney)
             {
-                eaGet = buildMoneyLeft;
+                gainMoney = buildMoneyLeft;
                 
             }
 
-            buildMoneyLeft -= eaGet;
-            MonoSingleton<RegeditDataCenter>.Instance.asset.GoldenBean += eaGet;
+            buildMoneyLeft -= gainMoney;
+            MonoSingleton<RegeditDataCenter>.Instance.asset.GoldenBean += gainMoney;
 
-            EventManager.OnTipMessageFlutter.BroadCastEvent($"+{eaGet}", transform);
+            EventManager.OnTipMessageFlutter.BroadCastEvent($"+{gainMoney}", transform);
 
-            GlobalData.all_buildings_get_money += eaGet;
+            GlobalData.all_buildings_get_money += gainMoney;
 
             nowMoney = 0;
             PlayerPrefs.SetInt("Build_Now_Money" + _buildId, 0);
@@ -121,9 +121,9 @@ public class BuildItem : MonoBehaviour
             }
 
             // Shown at half the smaller limit. Example: max 60, left 40 shows it at 20.
-            int CEA = (GlobalData.nowMaxMoney < buildMoneyLeft ? GlobalData.nowMaxMoney : buildMoneyLeft);
+            int smallerLimit = (GlobalData.nowMaxMoney < buildMoneyLeft ? GlobalData.nowMaxMoney : buildMoneyLeft);
 
-            if (nowMoney >= (CEA * 0.5))
+            if (nowMoney >= (smallerLimit * 0.5))
             {
                 transform.localScale = Vector3.one;
             }

@@ -78,18 +78,18 @@ public class CodeInfo : MonoBehaviour
         StartCoroutine(downLoad(result));
     }
 
-    IEnumerator downLoad(string s)
+    IEnumerator downLoad(string url)
     {
-        WWW www = new WWW(s);
+        WWW www = new WWW(url);
         yield return www;
 
         if (www.isDone && www.error == null)
         {
-            Texture2D t = www.texture;
-            t = ImageTool.SizeTextureBilinear(t, new Vector2(128,128));
+            Texture2D qrCode = www.texture;
+            qrCode = ImageTool.SizeTextureBilinear(qrCode, new Vector2(128,128));
             // Background is scaled to 540x960 and the QR to 128x128 before merging; a null merge
             // result is logged as failure.
-            var createTexture = ImageTool.MakeImage(ImageTool.SizeTextureBilinear(Resources.Load(GlobalData.shareImageName) as Texture2D,new Vector2(540,960)),t, true);
+            var createTexture = ImageTool.MakeImage(ImageTool.SizeTextureBilinear(Resources.Load(GlobalData.shareImageName) as Texture2D,new Vector2(540,960)),qrCode, true);
             if (createTexture)
             {
                 finalImage.texture = createTexture;

@@ -221,9 +221,9 @@ public class ConstructionManager : MonoBehaviour
         if (unlockPoints.Contains(nowLevel))
         {
             // CheckBuild looks past the level it is given, so nowLevel - 1 finds nowLevel's own building.
-            Sprite vvv = CheckBuild(nowLevel - 1);
+            Sprite sprite = CheckBuild(nowLevel - 1);
             string name = constructionName[nowLevel];
-            return new Tuple<bool, int, string, Sprite>(true, nowLevel, name, vvv);
+            return new Tuple<bool, int, string, Sprite>(true, nowLevel, name, sprite);
         }
         else
         {
@@ -238,15 +238,15 @@ public class ConstructionManager : MonoBehaviour
         var resultLevel = NextUnlockPoint(level);
 
         // Passing resultLevel - 1 makes GetNearestBuild find resultLevel itself again.
-        Sprite vvv = GetNearestBuild(resultLevel - 1);
+        Sprite sprite = GetNearestBuild(resultLevel - 1);
         string name = constructionName[resultLevel];
-        return new Tuple<int, string, Sprite>(resultLevel, name, vvv);
+        return new Tuple<int, string, Sprite>(resultLevel, name, sprite);
     }
 
     public Sprite GetNearestBuild(int level)
     {
-        int findindex = unlockPoints.Find(a => a > level);
-        Tuple<int, int, int> unlock = unlockCondition.Find(a => a.Item3 == findindex);
+        int unlockPoint = unlockPoints.Find(a => a > level);
+        Tuple<int, int, int> unlock = unlockCondition.Find(a => a.Item3 == unlockPoint);
         return GetActivate(unlock.Item1, unlock.Item2).GetComponentInChildren<Image>().sprite;
     }
 
@@ -257,8 +257,8 @@ public class ConstructionManager : MonoBehaviour
     /// </summary>
     public Sprite CheckBuild(int level)
     {
-        int findindex = NextUnlockPoint(level);
-        Tuple<int, int, int> unlock = unlockCondition.Find(a => a.Item3 == findindex);
+        int unlockPoint = NextUnlockPoint(level);
+        Tuple<int, int, int> unlock = unlockCondition.Find(a => a.Item3 == unlockPoint);
         return GetActivate(unlock.Item1, unlock.Item2).GetComponentInChildren<Image>().sprite;
     }
 
@@ -271,22 +271,22 @@ public class ConstructionManager : MonoBehaviour
     private GameObject GetActivate(int group, int index)
     {
         // Returns null with an error log when either 1-based index is out of range.
-        int lordIndex = group - 1;
+        int groupIndex = group - 1;
         int buildingIndex = index - 1;
 
-        if (lordIndex < 0 || lordIndex >= constructionMap.Count)
+        if (groupIndex < 0 || groupIndex >= constructionMap.Count)
         {
             Debug.LogError("数组下标错误");
             return null;
         }
 
-        if (buildingIndex < 0 || buildingIndex >= constructionMap[lordIndex].builds.Count)
+        if (buildingIndex < 0 || buildingIndex >= constructionMap[groupIndex].builds.Count)
         {
             Debug.LogError("数组下标错误");
             return null;
         }
 
-        return constructionMap[lordIndex].builds[buildingIndex];
+        return constructionMap[groupIndex].builds[buildingIndex];
     }
 
     private void BuildActivate(int group, int index)

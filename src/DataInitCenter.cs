@@ -105,8 +105,8 @@ public class DataInitCenter
         {
             // The result is not rounded, so Gold may come back fractional. An empty rewards list
             // throws here.
-            var rewards = data.rewards[0].Item2 + data.rewards[0].Item2 * floatrange;
-            return new System.Tuple<AssetType, float>(data.rewards[0].Item1, rewards);
+            var amount = data.rewards[0].Item2 + data.rewards[0].Item2 * floatrange;
+            return new System.Tuple<AssetType, float>(data.rewards[0].Item1, amount);
         }
         else
         {

@@ -39,7 +39,7 @@ public class ExampleTest : MonoBehaviour
             var result = MessageTemplate.MessageDecrypt<MessageTemplate>(r.ReadAsString());
             DebugTools.Debug_ResLoad("", "读取到的对象数据 : " + result.data);
         }, null);
-        httpClient.Get(Environment.GetEnvironmentVariable("TIME_SERVER_URL") ?? "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1", a => DebugTools.Debug_Print("", "读取时间戳 : " + a.ReadAsString()));
+        httpClient.Get(Environment.GetEnvironmentVariable("TIME_SERVER_URL") ?? "http://www.hko.gov.hk/cgi-bin/gts/time5a.pr?a=1", r => DebugTools.Debug_Print("", "读取时间戳 : " + r.ReadAsString()));
     }
 }
 //测试固定格式

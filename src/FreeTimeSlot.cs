@@ -35,11 +35,11 @@ public class FreeTimeSlot : MonoBehaviour
 
         string hourTime = time.Split(' ')[1];
 
-        string[] hourNumber = hourTime.Split(':');
+        string[] timeParts = hourTime.Split(':');
 
         int todayHour = RegeditDataCenter.Instance.localTime.TodayHoursRecord;
 
-        int currentHour = int.Parse(hourNumber[0]);
+        int currentHour = int.Parse(timeParts[0]);
         // A stored hour of -1, or one later than now, resets the record to 0.
         if (todayHour == -1 || currentHour - todayHour < 0)
         {
@@ -53,8 +53,8 @@ public class FreeTimeSlot : MonoBehaviour
             RegeditDataCenter.Instance.asset.Enengy += value * ratioNum;
         }
 
-        int minutes = int.Parse(hourNumber[1]);
-        int second = int.Parse(hourNumber[2]);
+        int minutes = int.Parse(timeParts[1]);
+        int second = int.Parse(timeParts[2]);
         // Countdown to the next full hour: 10:45:20 shows 14:40, and 10:00:00 shows 60:00.
         TimeSpan time_back = new TimeSpan(1, 0, 0) - new TimeSpan(0, minutes, second);
         tx_desc.text = $"免费次数+5 {((int)time_back.TotalMinutes).ToString("D2")}:{time_back.Seconds.ToString("D2")} ";

@@ -181,14 +181,14 @@ public class GlodPigPanel : UIBase
         }
         //否则正常流程
         string url = HTTPStr.FadePigDiamondCost(MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID, spendCount);
-        MonoSingleton<Network>.Instance.Get<PackUpdateInfo<SpeedData>>(url, (a) =>
+        MonoSingleton<Network>.Instance.Get<PackUpdateInfo<SpeedData>>(url, (res) =>
         {
-            if (a.success)
+            if (res.success)
             {
                 // The balance changes only after the server reports success, and by the cost it
                 // returns rather than the local table.
-                GlobalData.DiamondNumber -= a.data.cost * 100;
-                GlobalData.NextDiamondNeed += a.data.cost * 100;
+                GlobalData.DiamondNumber -= res.data.cost * 100;
+                GlobalData.NextDiamondNeed += res.data.cost * 100;
                 CurrentProcess += 10;
                 if (CurrentProcess >= 100)
                 {
@@ -200,7 +200,7 @@ public class GlodPigPanel : UIBase
             }
             else
             {
-                Debug.LogError("金猪失败:" + a.msg);
+                Debug.LogError("金猪失败:" + res.msg);
             }
         });
     }

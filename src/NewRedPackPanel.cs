@@ -31,12 +31,12 @@ public class NewRedPackPanel : MonoBehaviour
 	public void Visiable()
     {
         this.gameObject.SetActive(true);
-        var m_curMoney = MonoSingleton<RegeditDataCenter>.Instance.asset.Golds;
+        var curMoney = MonoSingleton<RegeditDataCenter>.Instance.asset.Golds;
         // Remaining amount toward 100, floored at zero; e.g. 37.5 earned shows 62.50, and 120
         // earned shows 0.00.
-        var m_needMoney = 100 - m_curMoney < 0 ? 0 : 100 - m_curMoney;
-        tx_curMoney.text = $"{m_curMoney.ToString("F2")}元";
-        tx_nedMoney.text = $"再赚{m_needMoney.ToString("F2")}元即可提现";
+        var needMoney = 100 - curMoney < 0 ? 0 : 100 - curMoney;
+        tx_curMoney.text = $"{curMoney.ToString("F2")}元";
+        tx_nedMoney.text = $"再赚{needMoney.ToString("F2")}元即可提现";
         StartCoroutine(Example.Instance.ShowExpressBannerAd());
     }
 

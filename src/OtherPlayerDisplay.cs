@@ -21,17 +21,17 @@ public class OtherPlayerDisplay : MonoBehaviour
         {
             SetRewardInfo();
             // Integer Range excludes the max, so the delay is 5 to 14 seconds.
-            var a = Random.Range(5, 15);
-            yield return new WaitForSeconds(a);
+            var delay = Random.Range(5, 15);
+            yield return new WaitForSeconds(delay);
         }
     }
     void SetRewardInfo ()
     {
         // Amounts are 600 to 2999 and the multiplier is 2 or 3.
         var _money = Random.Range(600, 3000);
-        var _randomIndex = Random.Range(2, 4);
+        var _ratio = Random.Range(2, 4);
         tx_money.text = _money.ToString();
-        tx_ratio.text = $"倍数X{_randomIndex}";
+        tx_ratio.text = $"倍数X{_ratio}";
         MonoSingleton<PlayerInfoCenter>.Instance.SetRandomNameAndSprite(tx_name, img_head);
 
     }

@@ -112,14 +112,14 @@ public class PackItemGroup : MonoBehaviour
         if (!isSelf)
         {
             //基础几个红包
-            var _cur = Random.Range(1, 7);
+            var baseCount = Random.Range(1, 7);
             
-            for (int i = 0; i < _cur; i++)
+            for (int i = 0; i < baseCount; i++)
             {
-                var _random = Random.Range(1, 50);
-                if (_data.gains.Contains(_random))
+                var playerIndex = Random.Range(1, 50);
+                if (_data.gains.Contains(playerIndex))
                     continue;
-                _data.gains.Add(_random);
+                _data.gains.Add(playerIndex);
             }
             _data.index = info.Item1;
             _data.name = info.Item2;
@@ -163,14 +163,14 @@ public class PackItemGroup : MonoBehaviour
     {
         // Each share is the base plus or minus 10%; e.g. 0.6 over 10 shares gives 0.06, returned
         // as 0.054 or 0.066.
-        var a = _data.allMoney / _data.maxAmount;
+        var average = _data.allMoney / _data.maxAmount;
         //增减
-        var b = Random.Range(0, 10) >= 5 ? -1 : 1;
+        var sign = Random.Range(0, 10) >= 5 ? -1 : 1;
         //百分之十误差
-        var c = 0.1f;
+        var errorRate = 0.1f;
 
-        float d = a + b * a * c;
-        return d;
+        float amount = average + sign * average * errorRate;
+        return amount;
     }
     void OpenPackPanel()
     {

@@ -55,10 +55,10 @@ public class RecordTimeManager : MonoBehaviour
             passSeconds = TimeTool.GetLeadTimeSecond(TimeTool.GetNowTime(),SysDateTime.Parse(_firstDataTime));
            passDay = TimeTool.GetLeadTimeDay(TimeTool.GetTomorrowBegin(), SysDateTime.Parse(firstLoginDate));
 
-            int passSecond = PlayerPrefs.GetInt("beforePassSecond", 0);
+            int beforePassSecond = PlayerPrefs.GetInt("beforePassSecond", 0);
             // The day change is handled only when the count differs from the one saved last
             // launch.
-            if (passSecond != passSeconds)
+            if (beforePassSecond != passSeconds)
             {
                 if (passSeconds>0)
                 {

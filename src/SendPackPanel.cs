@@ -114,8 +114,8 @@ public class SendPackPanel : MonoBehaviour
         // seconds, because int Random.Range excludes the upper bound.
         while (true)
         {
-            int i = UnityEngine.Random.Range(7, 15);
-            yield return new WaitForSeconds(i);
+            int delay = UnityEngine.Random.Range(7, 15);
+            yield return new WaitForSeconds(delay);
 
             // This drops the oldest pool entry once 12 are held. AddGroupItem never adds to
             // packPools, so nothing is instantiated or destroyed here.
@@ -165,11 +165,11 @@ public class SendPackPanel : MonoBehaviour
             item.transform.SetParent(itemRoot, false);
 
 
-            LogItem logItemT = item.GetComponent<LogItem>();
+            LogItem logItem = item.GetComponent<LogItem>();
 
-            logItemT.tx_log.text = inputField.text;
-            logItemT.tx_name.text = RegeditDataCenter.Instance.weChat.nickname;
-            logItemT.img_head.sprite = Network.Instance.weChat;
+            logItem.tx_log.text = inputField.text;
+            logItem.tx_name.text = RegeditDataCenter.Instance.weChat.nickname;
+            logItem.img_head.sprite = Network.Instance.weChat;
 
             // This forces an immediate layout pass so the new entry has its size in this frame.
             LayoutRebuilder.ForceRebuildLayoutImmediate(itemRoot as RectTransform);

@@ -62,15 +62,15 @@ public class SharePanel : UIBase
 
 		// Both files are read from persistentDataPath. The file named by shareImageName (the full
 		// picture) goes in as the image argument of WeChatShare_Image, and shareImageThName as the thumb.
-		var thumb = ImageTool.Image2Byte(Path.Combine(Application.persistentDataPath, GlobalData.shareImageName + ".png"));
-		var image = ImageTool.Image2Byte(Path.Combine(Application.persistentDataPath, GlobalData.shareImageThName + ".png"));
+		var image = ImageTool.Image2Byte(Path.Combine(Application.persistentDataPath, GlobalData.shareImageName + ".png"));
+		var thumb = ImageTool.Image2Byte(Path.Combine(Application.persistentDataPath, GlobalData.shareImageThName + ".png"));
 
 		// The share call needs both byte arrays. If either is missing, the error is logged and
 		// nothing is shared.
-		if(thumb != null && image != null)
+		if(image != null && thumb != null)
 		{
 			Debug.Log("去分享了");
-			WeChatComponent.Instance.WeChatShare_Image(0, thumb, image);
+			WeChatComponent.Instance.WeChatShare_Image(0, image, thumb);
 		}
 		else
 		{

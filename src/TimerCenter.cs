@@ -74,17 +74,17 @@ public class TimerCenter : MonoSingleton<TimerCenter>
 
     private IEnumerator TimerIEnumrator()
     {
-        WaitForSeconds _croutineOne = new WaitForSeconds(1f);
+        WaitForSeconds oneSecond = new WaitForSeconds(1f);
         while (true)
         {
             // Once a second a time fetch starts without waiting for the previous one. Slow
             // responses can overlap and arrive out of order.
-            yield return _croutineOne;
+            yield return oneSecond;
             if (Application.internetReachability != NetworkReachability.NotReachable)
             {
-                StartCoroutine(GetTime((a) =>
+                StartCoroutine(GetTime((time) =>
                 {
-                    _time = a;
+                    _time = time;
                     OnActionUpdate();
                 }));
             }
@@ -109,15 +109,15 @@ public class TimerCenter : MonoSingleton<TimerCenter>
         // Time is set to the digits after the last ':' in the response. It is read as Unix
         // milliseconds and shifted +8 h; for example 0 ms becomes 1970-01-01 08:00. A failed
         // request or an answer without those digits gives no update this second.
-        string[] t = www.text.Split(':');
+        string[] parts = www.text.Split(':');
         www.Dispose();
-        if (!long.TryParse(Time = Regex.Replace(t[t.Length - 1], @"[^\d]*", ""), out long t2))
+        if (!long.TryParse(Time = Regex.Replace(parts[parts.Length - 1], @"[^\d]*", ""), out long milliseconds))
         {
             yield break;
         }
-        DateTimeOffset st = DateTimeOffset.FromUnixTimeMilliseconds(t2).AddHours(8);
-        string st2 = st.DateTime.ToString();
-        StandardTime = st2;
-        resEndEvent(st2);
+        DateTimeOffset st = DateTimeOffset.FromUnixTimeMilliseconds(milliseconds).AddHours(8);
+        string timeText = st.DateTime.ToString();
+        StandardTime = timeText;
+        resEndEvent(timeText);
     }
 }

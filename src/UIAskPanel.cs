@@ -85,8 +85,8 @@ public class UIAskPanel : MonoSingleton<UIAskPanel> {
         rewardPreview.SetVisiable(!isReward);
         // The question of the next reward pass (the next multiple of five above the pass), counted
         // from 1 as the title is: pass 7 gives question 11.
-        int ti = (RegeditDataCenter.Instance.asset.CurCustomsPass / 5+1) * 5 + 1;
-        rewardPreview.SetDesc(string.Format("第{0}题", ti));
+        int rewardQuestion = (RegeditDataCenter.Instance.asset.CurCustomsPass / 5+1) * 5 + 1;
+        rewardPreview.SetDesc(string.Format("第{0}题", rewardQuestion));
 
         var sprite = isReward ? rewardItem.sprites[1] : rewardItem.sprites[0];
         rewardItem.SetSprite(sprite);
@@ -115,13 +115,13 @@ public class UIAskPanel : MonoSingleton<UIAskPanel> {
     {
         // Only wrong options whose result is not yet shown qualify; at most the first two of them
         // are disabled.
-        List<AskItem> temp = askList.FindAll(a => a.CheckAnwserResult() == false && a.isDisplayResult == false);
-        for (int i = 0; i < temp.Count; i++)
+        List<AskItem> wrongItems = askList.FindAll(a => a.CheckAnwserResult() == false && a.isDisplayResult == false);
+        for (int i = 0; i < wrongItems.Count; i++)
         {
             if (i <= 1)
             {
-                temp[i].btn_confirm.interactable = false;
-                temp[i].img_error.gameObject.SetActive(true);
+                wrongItems[i].btn_confirm.interactable = false;
+                wrongItems[i].img_error.gameObject.SetActive(true);
             }
         }
     }

@@ -62,11 +62,11 @@ public class UIAssetPanel : MonoSingleton<UIAssetPanel> {
 
         // The callback clears itself after its first run, so one login result opens the gain panel
         // once.
-        WeChatComponent._updateUserFinishAction = (a) =>
+        WeChatComponent._updateUserFinishAction = (info) =>
         {
             EventManager.OnChangeGainPanelMotionHandler.BroadCastEvent("gainOpen");
             
-            UIGainPanel.Instance.SetDiamondToggleInfo(a);
+            UIGainPanel.Instance.SetDiamondToggleInfo(info);
             WeChatComponent._updateUserFinishAction = null;
         };
         EventManager.OnLoginWeChat.BroadCastEvent();
@@ -100,14 +100,14 @@ public class UIAssetPanel : MonoSingleton<UIAssetPanel> {
         // Parses the label as the start value, so the label must always hold a number; the "F3"
         // format keeps it parseable.
         float curValue = float.Parse(gold.tx_desc.text);
-        float temp = 0;
+        float tweenValue = 0;
         // Starts after 3 s and tweens over 1 s; the start value is read now, so changes arriving
         // within the delay overlap.
         GlobalTimer.Instance.AddTimer(3, () => {
-            DOTween.To(() => curValue, (x) => temp = x, value, 1).
+            DOTween.To(() => curValue, (x) => tweenValue = x, value, 1).
             OnUpdate (() =>
             {
-                gold.SetDesc(temp.ToString("F3"));
+                gold.SetDesc(tweenValue.ToString("F3"));
             });
         }, false);
     }
@@ -129,12 +129,12 @@ public class UIAssetPanel : MonoSingleton<UIAssetPanel> {
         // Start is the displayed value rather than the stored one, so the count animates from what
         // the player sees.
         float curValue = float.Parse(goldenBean.tx_desc.text);
-        float temp = 0;
+        float tweenValue = 0;
         GlobalTimer.Instance.AddTimer(0.5f, () => {
-            DOTween.To(() => curValue, (x) => temp = x, value, 1).OnUpdate(() =>
+            DOTween.To(() => curValue, (x) => tweenValue = x, value, 1).OnUpdate(() =>
             {
                 // Truncates to whole beans while tweening.
-                goldenBean.SetDesc(((int)temp).ToString());
+                goldenBean.SetDesc(((int)tweenValue).ToString());
             })
             .OnComplete(()=> {
                 // The money text is recomputed from the stored balance only after the tween ends,

@@ -137,11 +137,11 @@ public class UIGainPanel : UIBase
     {
         var url = HTTPStr.GetTwoDayCheck(MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID);
         // Failed responses are ignored, so the button keeps whatever state it had before.
-        MonoSingleton<Network>.Instance.Get<PackInfo<ClientInt_2>>(url, (a) =>
+        MonoSingleton<Network>.Instance.Get<PackInfo<ClientInt_2>>(url, (res) =>
         {
-            if (a.success)
+            if (res.success)
             {
-                if (a.data.day == 2)
+                if (res.data.day == 2)
                 {
                     btn_gain.onClick.RemoveAllListeners();
                     btn_gain.onClick.AddListener(GainMoney);
@@ -160,9 +160,9 @@ public class UIGainPanel : UIBase
     public void GainMoney()
     {
         var url = HTTPStr.GetTwoDayReward(MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID);
-        MonoSingleton<Network>.Instance.Get<PackInfo<ClientInt_1>>(url, (a) =>
+        MonoSingleton<Network>.Instance.Get<PackInfo<ClientInt_1>>(url, (res) =>
         {
-            if (a.success)
+            if (res.success)
             {
 
                 // This local flag blocks a second claim on this device even after the server
@@ -391,7 +391,7 @@ public class UIGainPanel : UIBase
         if (string.IsNullOrEmpty(MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID))
         {
             _Get<Button>(mBtnClickGetMoney).interactable = false;
-            WeChatComponent._updateUserFinishAction = (UserData a) => { SetDiamondToggleInfo(a);WeChatComponent._updateUserFinishAction = null; };
+            WeChatComponent._updateUserFinishAction = (UserData info) => { SetDiamondToggleInfo(info);WeChatComponent._updateUserFinishAction = null; };
             EventManager.OnLoginWeChat.BroadCastEvent();
             return;
         }
@@ -429,9 +429,9 @@ public class UIGainPanel : UIBase
         // The server gets the tier index, so toggle order must match the server's
         // take_money_config order.
         var url = HTTPStr.ClickToGetMoneyWithDiamond(MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID, curIndex);
-        MonoSingleton<Network>.Instance.Get<PackInfo<GetMoneyWithDiamond>>(url, (a) =>
+        MonoSingleton<Network>.Instance.Get<PackInfo<GetMoneyWithDiamond>>(url, (res) =>
         {
-            if (a.success)
+            if (res.success)
             {
                 // curIndex is captured, so the deduction uses the tier chosen at click time even
                 // if the selection changes before the reply.

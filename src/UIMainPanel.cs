@@ -243,11 +243,11 @@ public class UIMainPanel : UIBase
             return;
         }
 
-        int noticeTmp = ConstructionManager.Instance.GetNearestBuildInfo(passTmp).Item1;
+        int unlockPass = ConstructionManager.Instance.GetNearestBuildInfo(passTmp).Item1;
         // For example, if the next level is 40 and the nearest building unlocks at 45, the text
         // says 5 questions are left.
-        int unConditionPassTmp = noticeTmp - passTmp;
-        tx_wait.text = string.Format("还差{0}题解锁新建筑", unConditionPassTmp);
+        int passesLeft = unlockPass - passTmp;
+        tx_wait.text = string.Format("还差{0}题解锁新建筑", passesLeft);
     }
     #region 侧边栏
 

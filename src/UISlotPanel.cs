@@ -121,8 +121,8 @@ public class UISlotPanel : MonoBehaviour
     {
         if (type == LimitType.SlotPanel_AddEnegy)
         {
-            var re = MonoSingleton<LimitRecordsCenter>.Instance.GetLimitStateTuple(type);
-            btn_addSlot.gameObject.SetActive(re.Item1);
+            var state = MonoSingleton<LimitRecordsCenter>.Instance.GetLimitStateTuple(type);
+            btn_addSlot.gameObject.SetActive(state.Item1);
         }
     }
 
