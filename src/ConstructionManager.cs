@@ -127,7 +127,7 @@ public class ConstructionManager : MonoBehaviour
     private void OnAddUpTo80Handler()
     {
         Example.Instance.onRewardVideoComplete = null;
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
 
     public void PutDownGetAllMoney()

@@ -105,7 +105,7 @@ public class DiamondVideoPanel : UIBase
             FinishAd();
             return;
         }
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
 
 

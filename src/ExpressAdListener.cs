@@ -298,7 +298,7 @@ public sealed class RewardAdInteractionListener : IRewardAdInteractionListener
         MonoSingleton<RegeditDataCenter>.Instance.GetSeeVideoCount();
 
         //预加载视频广告
-        GlobalTimer.Instance.AddTimer(0.1f, () => example.LoadRewardAd(0));
+        GlobalTimer.Instance.AddTimer(0.1f, () => example.LoadRewardAd((int)RewardAdType.Normal));
     }
     public void OnVideoComplete()
     {

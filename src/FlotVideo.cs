@@ -13,7 +13,7 @@ public class FlotVideo : MonoBehaviour
         {
             // Clearing the callback means this video triggers no previously registered reward.
             Example.Instance.onRewardVideoComplete = null;
-            Example.Instance.ShowRewardAd(0);
+            Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
         });
     }
 }

@@ -103,6 +103,6 @@ public class GainBeanSunPanel : MonoBehaviour
             CloseView();
             return;
         }
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
 }

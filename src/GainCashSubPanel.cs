@@ -111,6 +111,6 @@ public class GainCashSubPanel : MonoBehaviour
             RegeditDataCenter.Instance.asset.Golds += _reward;
             return;
         }
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
 }

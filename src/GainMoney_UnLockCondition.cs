@@ -55,7 +55,7 @@ public class GainMoney_UnLockCondition : MonoBehaviour
             Example.Instance.onRewardVideoComplete?.Invoke();
             return;
         }
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
 
     public void SetDesc(string str)

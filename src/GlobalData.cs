@@ -192,7 +192,7 @@ public class GlobalData
     /// </summary>
     public static int nowMaxMoney = 0;
     public static float nowAddMoneySpeed = 2;
-    public static int buildMaxCanGet = 400;
+    public static int buildMaxCanGet = orginMaxCanGet;
 
     public static bool isBuildHasMoney = false;
 

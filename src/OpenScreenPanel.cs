@@ -38,7 +38,7 @@ public class OpenScreenPanel : MonoBehaviour
         // itself.
         yield return new WaitForSeconds(3);
         Example.Instance.LoadExpressBannerAd();
-        Example.Instance.LoadRewardAd(0);
+        Example.Instance.LoadRewardAd((int)RewardAdType.Normal);
         gameObject.SetActive(false);
     }
 }

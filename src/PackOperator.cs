@@ -81,7 +81,7 @@ public class PackOperator : MonoBehaviour
                 CloseView();
                 
             };
-            Example.Instance.ShowRewardAd(0);
+            Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
         }
     }
 
@@ -118,7 +118,7 @@ public class PackOperator : MonoBehaviour
             });
         };
         // The ad starts only after the callback is set, so completion always finds this handler.
-        Example.Instance.ShowRewardAd(1);
+        Example.Instance.ShowRewardAd((int)RewardAdType.ForPack);
     }
 
     public void CloseView()

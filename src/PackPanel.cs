@@ -60,6 +60,6 @@ public class PackPanel : MonoBehaviour
             Close();
             return;
         }
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
 }

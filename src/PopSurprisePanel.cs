@@ -49,7 +49,7 @@ public class PopSurprisePanel : MonoBehaviour
             return;
         }
 
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
            
     }
     //开启界面

@@ -368,12 +368,12 @@ public class Regedit_Asset : Regedit
         set
         {
             // Reaching 50 raises OnEnengyFill; larger values are capped at 50 and raise it too.
-            if (value>=50)
+            if (value>=UISlotPanel.ENENGY_MAX)
             {
                 EventManager.OnEnengyFill.BroadCastEvent(true);
             }
             // Stores at most 50. Values below that, including negatives, are stored as given.
-            enengy = value >= 50 ? 50 : value;
+            enengy = value >= UISlotPanel.ENENGY_MAX ? UISlotPanel.ENENGY_MAX : value;
             SaveLocalData();
             EventManager.OnEnengyChanged.BroadCastEvent(enengy);
         }

@@ -37,7 +37,7 @@ public class SeeVideoTip : MonoBehaviour
             Example.Instance.onRewardVideoComplete?.Invoke();
             return;
         }
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
     
 }

@@ -47,6 +47,6 @@ public class SpecialPackPanel : UnityEngine.MonoBehaviour {
 	    gameObject.SetActive(false); 
 	    return;
 	  }
-	  MonoSingleton<Example>.Instance.ShowRewardAd(0);
+	  MonoSingleton<Example>.Instance.ShowRewardAd((int)RewardAdType.Normal);
 	}
 }

@@ -65,7 +65,7 @@ public class UIPackItem : MonoBehaviour
         }
         else
         {
-            Example.Instance.ShowRewardAd(0);
+            Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
         }
     }
 

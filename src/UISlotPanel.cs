@@ -114,7 +114,7 @@ public class UISlotPanel : MonoBehaviour
             return;
         }
 
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
 
     private void OnLimitConditionChangeHandler(LimitType type, int value)

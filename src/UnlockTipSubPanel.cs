@@ -37,7 +37,7 @@ public class UnlockTipSubPanel : MonoBehaviour
             Close();
             return;
         }
-        Example.Instance.ShowRewardAd(0);
+        Example.Instance.ShowRewardAd((int)RewardAdType.Normal);
     }
 
     public void Open()

@@ -43,7 +43,7 @@ public class WeChatComponent : MonoSingleton<WeChatComponent>
                 }
                 MonoSingleton<RegeditDataCenter>.Instance.weChat.OpenID = res.data.uid;
                 //预加载的激励视频还带着登录前的空用户id，用这个OpenID重新加载
-                MonoSingleton<Example>.Instance.LoadRewardAd(0);
+                MonoSingleton<Example>.Instance.LoadRewardAd((int)RewardAdType.Normal);
                 UpdateUserInfoMes();
             });
         });
